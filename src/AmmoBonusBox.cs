@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AmmoBonusBox : BonusBox
+{
+	override public void OnBonus()
+	{
+		base.OnBonus();
+	}
+}

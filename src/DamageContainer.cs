@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class DamageContainer
+{
+	public string damageTo;
+	public float amount;
+
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+public class Grenade : ProjectileBase
+{
+	public ParticleSystem explosionEffect;
+	public AudioClip explosionSound;
+
+	Transform _transform;
+
+	public float fuseTime = 2f;
+
+	protected override void OnStart()
+	{
+		_transform = transform;
+	}
+
+
+	protected override void FixedUpdate()
+	{
+		Planet currentPlanet = null;
+		if (SessionManager.Instance != null)
+		{
+			currentPlanet = SessionManager.Instance.CurrentPlanet;
+		}
+		if ((bool)currentPlanet)
+		{
+			float planetSize = currentPlanet.GetCurrentShield().radius;
+			float scale = currentPlanet.transform.localScale.x;
+			planetSize *= scale;
+		}
+
+		fuseTime -= Time.deltaTime;
+		if (fuseTime < 0)
+		{
+			if ((bool)explosionEffect)
+			{
+				Instantiate(explosionEffect, _transform.position, Quaternion.identity);
+			}
+			Destroy(gameObject);
+		}
+		
+	}
+}

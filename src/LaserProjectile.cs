@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class LaserProjectile : ProjectileBase
+{
+	protected override void FixedUpdate()
+	{
+	}
+}
