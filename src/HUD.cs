@@ -139,7 +139,7 @@ public class HUD : WindowBehaviour
 			for(int i=0;i<selectedMission.stars.Length;++i)
 			{
 				if(selectedMission.stars[i].starType == ProgressManager.StarType.NO_DAMAGE_TO_COLONY ||
-					selectedMission.stars[i].starType == ProgressManager.StarType.NO_DAMAGE_TO_SHIELD_GENERATOR ||
+					selectedMission.stars[i].starType == ProgressManager.StarType.NO_DAMAGE_TO_SHIELD_GENERATOR || selectedMission.stars[i].starType == ProgressManager.StarType.NO_DAMAGE_TO_SHIELD ||
 				   	selectedMission.stars[i].starType == ProgressManager.StarType.PASS_LEVEL_X_TIME ||
 				   	selectedMission.stars[i].starType == ProgressManager.StarType.SCORE_AT_LEAST)
 				{
@@ -197,7 +197,7 @@ public class HUD : WindowBehaviour
 				// is 100, so health 150 gives 0.5 and health 100 gives 0.
 				ObjectiveMedal.fillAmount = (colony.GetStats().health - colony.GetStats().GetMaxHealth()*(objective/100f))/(colony.GetStats().GetMaxHealth()*(objective/100f));
 			}
-		}else if(starType== ProgressManager.StarType.NO_DAMAGE_TO_SHIELD_GENERATOR)
+		}else if(starType== ProgressManager.StarType.NO_DAMAGE_TO_SHIELD_GENERATOR || starType== ProgressManager.StarType.NO_DAMAGE_TO_SHIELD)
 		{
 			DestroyableObject shieldgenerator = SessionManager.Instance.CurrentPlanet.shieldGenerator; 
 			if(shieldgenerator != null)

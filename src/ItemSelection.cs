@@ -10,7 +10,7 @@ public class ItemSelection : UIDragObject {
     public      UnityEngine.GameObject  prevItemButton;
 	
 	private 	Transform 				_itemsGridTransform;
-	private 	UnityEngine.GameObject 	currentItemSelected = null;
+	private 	UnityEngine.GameObject 	currentItemSelected { get { return itemChooserBox.CurrentSelectedItem; } set { itemChooserBox.CurrentSelectedItem = value; } }
 	private 	float 					origZ;
 	
 	public delegate void ItemSelectionChange();

@@ -60,12 +60,16 @@ public class NukemButton : MonoBehaviour {
 		
 		if(exitNukeStore != null)
 			UIEventListener.Get(exitNukeStore).onClick							+= ExitNukeStore;
+		if(StoreManager.instance != null)
+			StoreManager.instance.OnSuccessfullPurchase						+= BuyWasSuccesfull;
     }
 
 	private void OnDisable()
 	{
 		if(exitNukeStore != null)
 			UIEventListener.Get(exitNukeStore).onClick							-= ExitNukeStore;
+		if(StoreManager.instance != null)
+			StoreManager.instance.OnSuccessfullPurchase						-= BuyWasSuccesfull;
 	}
 
 	private IEnumerator UpdateWaitForPlayer()

@@ -152,6 +152,7 @@ public class ProductButton : MonoBehaviour
 
 		GoogleFu.INAPPSRow inAppRow 				= GoogleFu.INAPPS.Instance.GetRow(storeID);
 		
+		StoreManager.instance.OnSuccessfullPurchase	+= ItemBought;
 		StoreManager.instance.TryToBuyProduct(inAppRow._GOOGLEPLAYID);
 	}
 

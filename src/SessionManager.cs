@@ -87,6 +87,7 @@ public class SessionManager : MonoBehaviour
     public SessionManager.GameState SessionEndState { get { return gameEndState; } }
 
     public void DidUseDefendable(bool b) { didPlayerUsedTower = b; }
+    public void DidUseSpecial(bool b) { didPlayerUsedSpecial = b; }
     public bool DidPlayerUsedDefeces { get { return didPlayerUsedTower; } }
     public static SessionManager Instance { get { return m_Instance; } }
     public string ThumbnailPath { get { return everyplayThumbnailPath; } }
@@ -555,6 +556,7 @@ public class SessionManager : MonoBehaviour
 
             }
                     SingletonMonoBehaviour<NGUIManager>.singleton.ShowWindow("HUD", false);
+                    CheckStars();
                     SingletonMonoBehaviour<NGUIManager>.singleton.ShowWindow("MissionEndScreen", true);
 
         }else{
@@ -563,6 +565,8 @@ public class SessionManager : MonoBehaviour
     
             SingletonMonoBehaviour<NGUIManager>.singleton.ShowWindow("MissionFailScreen", true);
         }
+        StatisticsEvents.SendSessionInfo(null);
+        StatisticsEvents.SendPlayerGear(null);
 
         yield break;
     }
@@ -587,6 +591,7 @@ public class SessionManager : MonoBehaviour
                 }
                 break;
             case ProgressManager.StarType.NO_DAMAGE_TO_SHIELD:
+            case ProgressManager.StarType.NO_DAMAGE_TO_SHIELD_GENERATOR:
                 Stats playerShildStast = CurrentPlanet.shieldGenerator.GetStats();
                 if (playerShildStast != null) {
                     // The shield stays as a percentage of its maximum and has to be strictly above

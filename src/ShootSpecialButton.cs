@@ -117,6 +117,7 @@ public class ShootSpecialButton : MonoBehaviour {
 		
 		if(SessionManager.Instance != null && playerShip != null && playerShip.specialWeapon != null)
 		{
+			SessionManager.Instance.DidUseSpecial(true);
 			SpawnSpecial();
 			playerShip.specialWeapon				= null;
 			currentSpecial.SetState(Buildable.STATE.ACTIVATED);

@@ -46,7 +46,7 @@ public class StoreManager : MonoBehaviour
 
 
     #region OPEN IAB
-    Inventory appsInventory;
+    OnePF.Inventory appsInventory;
 
     public static string SKU(GoogleFu.INAPPS.rowIds rowID)
     {
@@ -123,7 +123,7 @@ public class StoreManager : MonoBehaviour
         OpenIABEventManager.transactionRestoredEvent -= HandleTransactionsRestored;
     }
 
-    public Inventory InApps
+    public OnePF.Inventory InApps
     {
         get { return appsInventory; }
     }
@@ -144,7 +144,7 @@ public class StoreManager : MonoBehaviour
         OpenIAB.queryInventory(productIDs.ToArray());
     }
 
-    void HandleQueryInventorySucceededEvent(Inventory obj)
+    void HandleQueryInventorySucceededEvent(OnePF.Inventory obj)
     {
         List<string> skus = new List<string>();
         foreach (INAPPSRow row in INAPPS.Instance.Rows)
@@ -192,6 +192,8 @@ public class StoreManager : MonoBehaviour
     void HandlePurchaseSucceededEvent(Purchase obj)
     {
         GiveProduct(obj.Sku);
+        if (OnSuccessfullPurchase != null) OnSuccessfullPurchase(obj.Sku);
+        StatisticsEvents.SendBuyInfo(obj.Sku, "EUR", 1);
 
         foreach (INAPPSRow row in INAPPS.Instance.Rows)
         {

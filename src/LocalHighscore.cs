@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The high scores kept on this device.
+/// </summary>
+public class LocalHighscore : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A window that asks the player to confirm.
+/// </summary>
+public class Popup : WindowBehaviour
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// A product as the store lists it.
+/// </summary>
+public class StoreProduct
+{
+}

@@ -1,0 +1,76 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Collects the destroyable objects of one side that are inside its trigger: enemies, or the
+/// player's objects when collectPlayer is set. A collected object that dies leaves the list at
+/// once and raises TargetDestroyed.
+/// </summary>
+public class TriggerCollector : MonoBehaviour
+{
+	public delegate void TargetHandler (DestroyableObject target);
+
+	public event TargetHandler TargetAddEvent;
+	public event TargetHandler TargetRemoveEvent;
+	public event TargetHandler TargetDestroyed;
+
+	public bool collectPlayer = false;
+	public List<DestroyableObject> collectedList = new List<DestroyableObject> ();
+
+	void Awake ()
+	{
+		if (collider)
+			collider.isTrigger = true;
+	}
+
+	private static DestroyableObject FindTarget (Collider other)
+	{
+		DestroyableObject target = null;
+		for (Transform t = other.transform; t != null && target == null; t = t.parent)
+		{
+			target = t.GetComponent<DestroyableObject> ();
+		}
+		return target;
+	}
+
+	void OnTriggerEnter (Collider other)
+	{
+		if (!enabled)
+			return;
+
+		DestroyableObject target = FindTarget (other);
+		if (target == null || collectedList.Contains (target))
+			return;
+
+		Stats stats = target.GetStats ();
+		if ((stats != null && stats.isPlayer) != collectPlayer)
+			return;
+
+		// Pooled objects that were turned off never sent OnTriggerExit.
+		collectedList.RemoveAll (o => o != null && !o.gameObject.activeSelf);
+
+		collectedList.Add (target);
+		target.OnDieEvent -= OnTargetDie;
+		target.OnDieEvent += OnTargetDie;
+		if (TargetAddEvent != null)
+			TargetAddEvent (target);
+	}
+
+	void OnTriggerExit (Collider other)
+	{
+		DestroyableObject target = FindTarget (other);
+		if (target == null || !collectedList.Remove (target))
+			return;
+
+		target.OnDieEvent -= OnTargetDie;
+		if (TargetRemoveEvent != null)
+			TargetRemoveEvent (target);
+	}
+
+	void OnTargetDie (DestroyableObject target)
+	{
+		target.OnDieEvent -= OnTargetDie;
+		if (collectedList.Remove (target) && TargetDestroyed != null)
+			TargetDestroyed (target);
+	}
+}

@@ -1,0 +1,9 @@
+// Stands in for NGUI's AnimationOrTween.Direction: the way a tween plays.
+namespace AnimationOrTween
+{
+	public enum Direction
+	{
+		Reverse = -1,
+		Forward = 1,
+	}
+}
