@@ -25,14 +25,15 @@ public class NGUIManager : SingletonMonoBehaviour<NGUIManager>
 
 	private WindowBehaviour FindWindow (string name)
 	{
-		foreach (WindowBehaviour w in activePool)
-		{
-			if (w != null && w.name == name)
-				return w;
-		}
 		foreach (WindowBehaviour w in GetComponentsInChildren<WindowBehaviour> (true))
 		{
 			if (w.name == name)
+				return w;
+		}
+		// A shown window outside the UI root is found through the pool.
+		foreach (WindowBehaviour w in activePool)
+		{
+			if (w != null && w.name == name)
 				return w;
 		}
 		return null;

@@ -23,14 +23,13 @@ public class TriggerCollector : MonoBehaviour
 			collider.isTrigger = true;
 	}
 
+	/// <summary>
+	/// The object a collider belongs to, named by its CollisionInfo as for projectiles.
+	/// </summary>
 	private static DestroyableObject FindTarget (Collider other)
 	{
-		DestroyableObject target = null;
-		for (Transform t = other.transform; t != null && target == null; t = t.parent)
-		{
-			target = t.GetComponent<DestroyableObject> ();
-		}
-		return target;
+		CollisionInfo info = other.GetComponent<CollisionInfo> ();
+		return info != null ? info.targetObject : other.GetComponent<DestroyableObject> ();
 	}
 
 	void OnTriggerEnter (Collider other)

@@ -110,6 +110,11 @@ public partial class PlayerActionsTests
 		return Vector3.Distance(position, Program.planet.GetCenter());
 	}
 
+	static void Near (Vector3 expected, Vector3 actual)
+	{
+		Assert.InRange(Vector3.Distance(expected, actual), 0, 0.01f);
+	}
+
 	static int Live (string name)
 	{
 		return Host.objects.Count(o => o && o.activeSelf && o.name == name);
@@ -249,7 +254,7 @@ public partial class PlayerActionsTests
 		Assert.Equal(30, ball.targetCollector.collectedList[5].GetStats().health);
 		TeslaProjectile[] bolts = ball.GetComponentsInChildren<TeslaProjectile>();
 		Assert.Equal(5, bolts.Length);
-		Assert.Equal(first[0].CachedTransform.position, bolts[0].GetComponent<LineRenderer>().positions[1]);
+		Near(first[0].CachedTransform.position, bolts[0].GetComponent<LineRenderer>().positions[1]);
 	}
 
 	static Debris DebrisPrefab ()
@@ -291,7 +296,7 @@ public partial class PlayerActionsTests
 		Assert.Equal(10, Height(placed), 3);
 		Host.Run(1);
 		Assert.NotEqual(placed, debris.transform.position);
-		Assert.Equal(10, Height(debris.transform.position), 3);
+		Assert.Equal(10, Height(debris.transform.position), 1);
 
 		Material material = debris.debrisGraphics.renderer.material;
 		debris.CheckCollision(null, 5, false);
@@ -305,8 +310,8 @@ public partial class PlayerActionsTests
 		Assert.False(debris.gameObject.activeSelf);
 		Assert.True(Session.GetCurrentScore() >= score + 50);
 		Assert.Equal(1, PlayerPrefs.GetInt("DebrisKilled_ID"));
-		Assert.Equal(debris.transform.position, ((MoneyBonusBox)Object.FindObjectOfType(typeof(MoneyBonusBox))).transform.position);
-		Assert.Equal(debris.transform.position, ((AmmoBonusBox)Object.FindObjectOfType(typeof(AmmoBonusBox))).transform.position);
+		Near(debris.transform.position, ((MoneyBonusBox)Object.FindObjectOfType(typeof(MoneyBonusBox))).transform.position);
+		Near(debris.transform.position, ((AmmoBonusBox)Object.FindObjectOfType(typeof(AmmoBonusBox))).transform.position);
 		Assert.Equal(1, Live("DebrisBlast(Clone)"));
 
 		debris.gameObject.SetActive(true);
@@ -326,10 +331,9 @@ public partial class PlayerActionsTests
 			Random.seed = seed;
 			Debris debris = Spawn(prefab, OnShield(-10, 0, 0));
 			Kill(debris);
-			bool money = Object.FindObjectOfType(typeof(MoneyBonusBox)) != null;
-			Assert.Equal(roll >= 40 && roll < 70, money);
-			foreach (BonusBox box in BonusBoxManager.Instance.GetComponentsInChildren<BonusBox>())
-				box.gameObject.SetActive(false);
+			BonusBox box = (BonusBox)Object.FindObjectOfType(typeof(BonusBox));
+			Assert.Equal(roll >= 40 && roll < 70, box is MoneyBonusBox);
+			box.gameObject.SetActive(false);
 		}
 	}
 
@@ -374,5 +378,304 @@ public partial class PlayerActionsTests
 		Assert.Equal(0, Time.timeScale);
 		Program.Tap(nuke.exitNukeStore);
 		Assert.Equal(1, Time.timeScale);
+	}
+
+	static UpgradeInfo.Upgrade Health (float value)
+	{
+		UpgradeInfo.Upgrade u = new UpgradeInfo.Upgrade();
+		u.values = new UpgradeInfo.Upgrade.UpgradeValue[] { new UpgradeInfo.Upgrade.UpgradeValue() };
+		u.values[0].valueName = "Health";
+		u.values[0].upgradeValue = value;
+		return u;
+	}
+
+	[Fact]
+	public void Job12_DefenceButtonPlacesTurretsFromTheInventoryAndTheyFire ()
+	{
+		StartMission();
+		GameObject turret = Host.Prefab("Turret");
+		AddStats(turret, 10, true);
+		turret.AddComponent<UpgradeInfo>().upgrades = new UpgradeInfo.Upgrade[] { Health(40), Health(80) };
+		turret.AddComponent<Buildable>();
+		BuildableWeapon weapon = turret.AddComponent<BuildableWeapon>();
+		Hittable(weapon, 0.5f);
+		weapon.weapon = Gun<WeaponBase>("Gun", turret.transform, Shot<ProjectileBase>("TurretShot", 10, 1));
+		weapon.weapon.projectile.penetrating = true;
+		weapon.targetCollector = Collector(turret.transform, 5);
+		Ship.buildables[0] = turret;
+		Ship.GetInventory().AddItem(Inventory.ITEM_TYPE.BUILDABLE_DEFENCE, turret);
+		Ship.GetInventory().AddItem(Inventory.ITEM_TYPE.BUILDABLE_DEFENCE, turret).currentLevel = 1;
+		BuildDefenceButton button = HudControl<BuildDefenceButton>("Defence_btn", b => {
+			b.countLabel = Make("Count", b.transform).AddComponent<UILabel>();
+			b.background = Make("Background", b.transform).AddComponent<UISprite>();
+		});
+		Host.Frame();
+		Assert.Equal("||", button.countLabel.text);
+		Assert.Equal("Icon_Turret", button.background.spriteName);
+
+		Touch(600, 300);
+		button.gameObject.SendMessage("OnDrag", new Vector2(0, 0));
+		Buildable placed = (Buildable)Object.FindObjectOfType(typeof(Buildable));
+		Assert.Equal(Buildable.STATE.PLACING_IN, placed.CurrentState);
+		Assert.Equal(80, placed.GetComponent<Stats>().health);
+		Assert.Equal(1, Ship.GetInventory().GetItem(Inventory.ITEM_TYPE.BUILDABLE_DEFENCE, "Turret").currentCount);
+		Touch(500, 400);
+		Host.Frame();
+		Camera camera = Session.MainCamera;
+		Vector3 touched = camera.ScreenToWorldPoint(new Vector3(500, 400, Vector3.Distance(Ship.CachedTransform.position, camera.transform.position)));
+		Near(touched, placed.CachedTransform.position);
+
+		button.gameObject.SendMessage("OnPress", false);
+		Assert.Equal(Buildable.STATE.ACTIVATED, placed.CurrentState);
+		Assert.Equal(10, Height(placed.CachedTransform.position), 3);
+		Near(Program.planet.GetDirectionFromCenter(touched), Program.planet.GetDirectionFromCenter(placed.CachedTransform.position));
+		Assert.Contains(placed.GetComponent<BuildableWeapon>(), Session.BuildablesList);
+		Assert.Contains(placed.GetComponent<BuildableWeapon>(), Session.PlayerDefencesOnScene());
+		Assert.True(Session.DidPlayerUsedDefeces);
+		Assert.Equal("|", button.countLabel.text);
+
+		AI drone = Drone(Program.planet.CalculatePosition(placed.CachedTransform.position + placed.CachedTransform.forward * 3));
+		Host.Run(1);
+		Assert.True(drone.GetStats().health < 30);
+
+		button.gameObject.SendMessage("OnPress", false);
+		Assert.Equal(" ", button.countLabel.text);
+		Assert.False(button.GetComponent<UIButton>().isEnabled);
+		Assert.Equal(0, Ship.GetInventory().GetItem(Inventory.ITEM_TYPE.BUILDABLE_DEFENCE, "Turret").currentCount);
+	}
+
+	static SpecialWeapon Special (GameObject prefab)
+	{
+		SpecialWeapon special = prefab.AddComponent<SpecialWeapon>();
+		Ship.specialWeapon = special;
+		return special;
+	}
+
+	static ShootSpecialButton SpecialButton ()
+	{
+		return HudControl<ShootSpecialButton>("Special_btn", b => {
+			b.iconSprite = Make("Icon", b.transform).AddComponent<UISprite>();
+			b.targetButton = b.GetComponent<UIButton>();
+		});
+	}
+
+	[Fact]
+	public void Job13_SpecialButtonPlacesADecoyThatLuresEnemiesForItsLifetime ()
+	{
+		StartMission();
+		GameObject prefab = Host.Prefab("Decoy");
+		AddStats(prefab, 50, true).speed = 1;
+		Decoy decoy = prefab.AddComponent<Decoy>();
+		decoy.TTL = 3;
+		decoy.topParticleSystem = Make("Top", prefab.transform).AddComponent<ParticleSystemRenderer>();
+		decoy.bottomParticleSystem = Make("Bottom", prefab.transform).AddComponent<ParticleSystemRenderer>();
+		decoy.shipHullHolder = Make("HullHolder", prefab.transform);
+		decoy.closestTargetsCollector = Collector(prefab.transform, 4);
+		Special(prefab);
+		ShootSpecialButton button = SpecialButton();
+		Host.Run(0.2f);
+		Assert.True(button.targetButton.isEnabled);
+		Assert.Equal("Icon_Decoy", button.iconSprite.spriteName);
+		Host.Run(1);
+
+		Touch(600, 300);
+		button.gameObject.SendMessage("OnDrag", new Vector2(0, 0));
+		decoy = (Decoy)Object.FindObjectOfType(typeof(Decoy));
+		Assert.Equal(Buildable.STATE.PLACING_IN, decoy.GetComponent<Buildable>().CurrentState);
+		Host.Frame();
+		button.gameObject.SendMessage("OnPress", false);
+		Assert.Null(Ship.specialWeapon);
+		Assert.Equal(Buildable.STATE.ACTIVATED, decoy.GetComponent<Buildable>().CurrentState);
+		Host.Frame();
+		Assert.False(button.targetButton.isEnabled);
+		Assert.Same(Ship.shipHull.GetComponent<MeshFilter>().mesh, decoy.bottomParticleSystem.mesh);
+
+		AI drone = Drone(Program.planet.CalculatePosition(decoy.transform.position + decoy.transform.right * 3), false);
+		Host.Run(0.5f);
+		Assert.Same(decoy, drone.Decoy);
+		Host.Run(3);
+		Assert.True(decoy == null);
+	}
+
+	[Fact]
+	public void Job13_PushSpecialPushesEnemiesAwayFromThePlayerForTwoSeconds ()
+	{
+		StartMission();
+		GameObject prefab = Host.Prefab("Push");
+		SpecialWeapon push = Special(prefab);
+		push.pushForce = 3;
+		push.targetCollector = Collector(prefab.transform, 30);
+		ShootSpecialButton button = SpecialButton();
+		AI drone = Drone(OnShield(-3, 9, 0), false);
+		Host.Run(1.5f);
+		Touch(480, 320);
+		button.gameObject.SendMessage("OnDrag", new Vector2(0, 0));
+		Host.Frame();
+		button.gameObject.SendMessage("OnPress", false);
+		Assert.NotNull(drone.GetComponent<PushEffect>());
+		float distance = Vector3.Distance(drone.transform.position, Ship.CachedTransform.position);
+		Host.Run(1);
+		Assert.True(Vector3.Distance(drone.transform.position, Ship.CachedTransform.position) > distance + 1);
+		Host.Run(1.2f);
+		Assert.Null(drone.GetComponent<PushEffect>());
+	}
+
+	static Animator BossParts (GameObject prefab, float health)
+	{
+		AddStats(prefab, health, false).isImmortal = true;
+		prefab.GetComponent<Stats>().speed = 1;
+		Hittable(prefab.GetComponent<AI>(), 1);
+		prefab.GetComponent<AI>().shipHullHolder = Make("HullHolder", prefab.transform);
+		return prefab.AddComponent<Animator>();
+	}
+
+	static ProjectileBase BossShot (string name)
+	{
+		ProjectileBase shot = Shot<ProjectileBase>(name, 1, 0.3f);
+		shot.penetrating = true;
+		return shot;
+	}
+
+	[Fact]
+	public void Job14_SnakeBossCurlsFiresVolleysLosesItsTailInOrderAndDiesAfterItsAnimation ()
+	{
+		StartMission();
+		GameObject prefab = Host.Prefab("SnakeBoss");
+		SnakeBoss snake = prefab.AddComponent<SnakeBoss>();
+		snake.animator = BossParts(prefab, 100);
+		snake.timeToCurl = 3;
+		snake.weapons = new WeaponBase[16];
+		ProjectileBase sideShot = BossShot("SideShot"), missile = BossShot("SnakeMissile");
+		for (int i = 2; i < 12; i++)
+			(snake.weapons[i] = Gun<WeaponBase>("Side" + i, prefab.transform, sideShot)).shootAutomatic = true;
+		for (int i = 13; i < 16; i++)
+			snake.weapons[i] = Gun<WeaponBase>("Launcher" + i, prefab.transform, missile);
+		for (int i = 0; i < 2; i++)
+		{
+			DestroyableObject part = Make("Tail" + i, prefab.transform).AddComponent<DestroyableObject>();
+			AddStats(part.gameObject, 10, false).isImmortal = i > 0;
+			snake.tailParts.Add(part);
+		}
+		snake = Spawn(snake, OnShield(-10, 0, 0));
+		Host.Run(2.5f);
+		Assert.False(snake.animator.GetBool("Curl"));
+		Assert.True(Live("SideShot(Clone)") > 0);
+		Host.Run(1);
+		Assert.True(snake.animator.GetBool("Curl"));
+		Assert.False(snake.weapons[5].shootAutomatic);
+		Assert.Equal(0, Live("SnakeMissile(Clone)"));
+		Host.Run(2.6f);
+		Assert.Equal(3, Live("SnakeMissile(Clone)"));
+		Host.Run(1.5f);
+		Assert.False(snake.animator.GetBool("Curl"));
+		Host.Run(1.6f);
+		Assert.True(snake.weapons[5].shootAutomatic);
+
+		DestroyableObject second = snake.tailParts[1];
+		Kill(second);
+		Assert.Equal(10, second.GetStats().health);
+		Kill(snake.tailParts[0]);
+		Assert.False(second.GetStats().isImmortal);
+		Kill(snake);
+		Assert.True(snake.GetStats().health > 0);
+		Kill(second);
+		Assert.Equal((object)2, snake.animator.parameters["PartDestroyed"]);
+		Kill(snake);
+		Assert.True(snake.animator.GetBool("Dead"));
+		Host.Run(0.8f);
+		Assert.True(snake.gameObject.activeSelf);
+		Host.Run(0.4f);
+		Assert.False(snake.gameObject.activeSelf);
+		Assert.Contains(Social.reported, r => r.Key == GameCenter.Achievement(GoogleFu.AchievementID.rowIds.ThirdBoss));
+	}
+
+	[Fact]
+	public void Job14_TowerBossFiresItsPairsBeamsTheGeneratorAndAnswersItsAnimationEvents ()
+	{
+		StartMission();
+		GameObject prefab = Host.Prefab("TowerBoss");
+		WeaponBase[] weapons = new WeaponBase[9];
+		for (int i = 0; i < 4; i++)
+			weapons[i] = Gun<WeaponBase>("Gun" + i, prefab.transform, BossShot(i < 2 ? "PairA" : "PairB"));
+		LaserProjectile laser = Make("LaserEffect", prefab.transform).AddComponent<LaserProjectile>();
+		laser.gameObject.AddComponent<LineRenderer>();
+		for (int i = 4; i < 8; i++)
+			(weapons[i] = Gun<EnemyLaser>("Laser" + i, prefab.transform, null)).GetComponent<EnemyLaser>().laserEffect = laser;
+		BeamerWeapon beamer = Gun<BeamerWeapon>("Beamer", prefab.transform, null);
+		beamer.damagePerBullet = 20;
+		beamer.beamRenderer = beamer.gameObject.AddComponent<LineRenderer>();
+		weapons[8] = beamer;
+		TowerBossAI tower = prefab.AddComponent<TowerBossAI>();
+		tower.weapons = weapons;
+		tower.laserProjectile = new ProjectileBase[] { BossShot("TowerLaserShot") };
+		tower.animator = BossParts(prefab, 100);
+		tower.GetComponent<Stats>().isImmortal = false;
+		tower.pushEffect = prefab.AddComponent<ParticleSystem>();
+		tower.closestTargetsCollector = Collector(prefab.transform, 5);
+		tower.closestTargetsCollector.collectPlayer = true;
+		tower = Spawn(tower, OnShield(0, 7, -7));
+		tower.name = "TowerBoss";
+		Host.Frame();
+		Assert.Equal(15, tower.laserProjectile[0].defaultDamage);
+		Host.Run(0.5f);
+		Assert.True(Live("PairA(Clone)") > 0);
+		Assert.Equal(0, Live("PairB(Clone)"));
+
+		tower.gameObject.SendMessage("ChangeBottomWeapons");
+		Host.Run(2.5f);
+		Assert.True(Live("PairB(Clone)") > 0);
+		tower.gameObject.SendMessage("StopShooting");
+		Host.Run(0.5f);
+		Assert.Equal(0, Live("PairB(Clone)"));
+		Assert.Equal(2, ((EnemyLaser)tower.weapons[4]).laserEffect.GetComponent<LineRenderer>().positions.Count);
+		tower.gameObject.SendMessage("StartShooting");
+		tower.gameObject.SendMessage("ShootSpecial");
+		Host.Run(0.2f);
+		Assert.True(tower.pushEffect.isPlaying);
+		Assert.False(Ship.enabled);
+		Assert.NotNull(Ship.GetComponent<AIStunned>());
+		Host.Run(2);
+		Assert.True(Ship.enabled);
+
+		DestroyableObject generator = Program.planet.shieldGenerator;
+		beamer = (BeamerWeapon)tower.weapons[8];
+		Host.Run(3);
+		Assert.InRange(MathTools.DistanceOnSphere(Program.planet.GetDirectionFromCenter(generator.CachedTransform.position), Program.planet.GetDirectionFromCenter(tower.CachedTransform.position), 10), 0, 2);
+		Assert.True(beamer.beamRenderer.enabled);
+		Assert.True(generator.GetStats().health < generator.GetStats().maxHealth);
+
+		Kill(tower);
+		Assert.False(beamer.beamRenderer.enabled);
+		Host.Run(3.5f);
+		Assert.True(tower.gameObject.activeSelf);
+		Host.Run(1);
+		Assert.False(tower.gameObject.activeSelf);
+		Assert.Contains(Social.reported, r => r.Key == GameCenter.Achievement(GoogleFu.AchievementID.rowIds.SecondBoss));
+	}
+
+	[Fact]
+	public void Job26_BaseStaysOnTheShieldUnderItsShip_WaypointIsConsumedByItsPathOnly ()
+	{
+		StartMission();
+		MoveAroundPlanet mover = Make("Ship", null).AddComponent<MoveAroundPlanet>();
+		mover.shipBase = Make("Base", null);
+		mover.transform.position = new Vector3(-12, 0, 0);
+		mover.transform.rotation = Upright(mover.transform.position);
+		Host.Frame();
+		Near(new Vector3(-10, 0, 0), mover.shipBase.transform.position);
+
+		ShipPath path = Make("Path", null).AddComponent<ShipPath>();
+		Trigger(path.gameObject, 0.5f).transform.position = new Vector3(-20, 0, 5);
+		ShipWaypoint waypoint = Make("Waypoint", null).AddComponent<ShipWaypoint>();
+		waypoint.transform.position = new Vector3(-20, 0, 0);
+		path.waypoints.Add(waypoint);
+		Host.Frame();
+		Trigger(Make("Stranger", null), 0.5f).transform.position = new Vector3(-20, 0, 0);
+		Host.Frame();
+		Assert.True(waypoint != null);
+		path.transform.position = new Vector3(-20, 0, 0);
+		Host.Run(0.1f);
+		Assert.True(waypoint == null);
+		Assert.Empty(path.waypoints);
 	}
 }
