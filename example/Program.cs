@@ -201,10 +201,10 @@ public static class Program
 	static GameObject HullPrefab (string name)
 	{
 		GameObject go = Host.Prefab(name);
-		go.AddComponent<MeshFilter>();
+		go.AddComponent<MeshFilter>().mesh = new Mesh();
 		go.AddComponent<UpgradeInfo>();
 		go.AddComponent<Hull>().weaponHolder = Make("Turret", go.transform);
-		go.GetComponent<Hull>().weaponHolder.AddComponent<MeshFilter>();
+		go.GetComponent<Hull>().weaponHolder.AddComponent<MeshFilter>().mesh = new Mesh();
 		Make("Mount", go.GetComponent<Hull>().weaponHolder.transform);
 		return go;
 	}

@@ -21,7 +21,7 @@ public class BuildableWeapon : DestroyableObject {
 			return;
 
 		foreach(DestroyableObject obj in targetCollector.collectedList){
-			if(obj == null || !obj.CachedGameObject.activeSelf || obj.GetStats().isPlayer)
+			if(obj == null || !obj.CachedGameObject.activeSelf)
 				continue;
 
 			Transform weaponTransform = weapon.transform;

@@ -31,6 +31,8 @@ public class DestroyableObject : MonoBehaviour
 		_cachedTransform = transform;
 		_cachedGameObject = gameObject;
 		m_stats = GetComponent<Stats>();
+		if (effects != null && effects.dieEffect && ParticlePool.Instance != null)
+			ParticlePool.Instance.AddParticlePlayer(effects.dieEffect.name, effects.dieEffect.GetComponent<ParticlePlayer>(), 3);
 		OnAwake();
 	}
 

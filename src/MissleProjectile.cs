@@ -180,11 +180,11 @@ public class MissleProjectile : ProjectileBase {
 				continue;
 			}
 
+			int count = collector.collectedList.Count;
             collector.collectedList[0].CheckCollision(CachedGameObject, defaultDamage, collector.collectedList[0].GetStats().isImmortal);
 			
-			// Guarded because CheckCollision can empty the list, for example when a destroyed
-			// object leaves the collector.
-			if(collector.collectedList.Count > 0)
+			// A destroyed object has already left the collector; only a survivor is taken off here.
+			if(collector.collectedList.Count == count)
 				collector.collectedList.RemoveAt(0);
 
 			yield return null;

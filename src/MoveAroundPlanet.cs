@@ -23,7 +23,7 @@ public class MoveAroundPlanet : MonoBehaviour
 		SphereCollider shield = currentPlanet.GetCurrentShield();
 
 
-		Vector3 newPos = planetCenter + transform.TransformDirection(transform.up) * shield.radius * shield.transform.localScale.x;
+		Vector3 newPos = planetCenter + transform.up * shield.radius * shield.transform.localScale.x;
 
 		shipBase.transform.position = newPos;
 

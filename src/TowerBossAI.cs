@@ -113,7 +113,7 @@ public class TowerBossAI : AI
 		{
             Vector3 dir = target.position - transform.position;
             dir.Normalize();
-            SetMoveDir(dir);
+            SetMoveDir(new Vector3(Vector3.Dot(dir, CachedTransform.right), -Vector3.Dot(dir, CachedTransform.forward), 0));
 
 			Vector3 currentPosition = planet.GetDirectionFromCenter(CachedTransform.position);
 			Vector3 targetPosition = planet.GetDirectionFromCenter(target.position);
@@ -132,7 +132,7 @@ public class TowerBossAI : AI
 
 		}else{
 
-			SetMoveDir(CachedTransform.forward);
+			SetMoveDir(new Vector3(0, -1, 0));
 		}
 
 	}

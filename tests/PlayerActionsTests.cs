@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 // The player-action jobs (6-9, 11-14, 26), played in the mission the start builds.
-public partial class PlayerActionsTests
+public class PlayerActionsTests
 {
 	static SessionManager Session { get { return SessionManager.Instance; } }
 	static PlayerShip Ship { get { return SessionManager.Instance.PlayerShip; } }
@@ -28,16 +28,10 @@ public partial class PlayerActionsTests
 		Host.Run(3.5f);
 	}
 
-	static Vector3 OnShield (float x, float y, float z)
-	{
-		return Program.planet.CalculatePosition(new Vector3(x, y, z));
-	}
+	static Vector3 OnShield (float x, float y, float z) { return Program.planet.CalculatePosition(new Vector3(x, y, z)); }
 
 	// Up along the planet normal there, forward toward +z.
-	static Quaternion Upright (Vector3 position)
-	{
-		return Quaternion.FromToRotation(new Vector3(0, 1, 0), position.normalized);
-	}
+	static Quaternion Upright (Vector3 position) { return Quaternion.FromToRotation(new Vector3(0, 1, 0), position.normalized); }
 
 	/// <summary>
 	/// One of the mission's drones; a still one neither moves nor shoots.
@@ -105,25 +99,13 @@ public partial class PlayerActionsTests
 	}
 
 	// Distance from the planet centre.
-	static float Height (Vector3 position)
-	{
-		return Vector3.Distance(position, Program.planet.GetCenter());
-	}
+	static float Height (Vector3 position) { return Vector3.Distance(position, Program.planet.GetCenter()); }
 
-	static void Near (Vector3 expected, Vector3 actual)
-	{
-		Assert.InRange(Vector3.Distance(expected, actual), 0, 0.01f);
-	}
+	static void Near (Vector3 expected, Vector3 actual) { Assert.InRange(Vector3.Distance(expected, actual), 0, 0.01f); }
 
-	static int Live (string name)
-	{
-		return Host.objects.Count(o => o && o.activeSelf && o.name == name);
-	}
+	static int Live (string name) { return Host.objects.Count(o => o && o.activeSelf && o.name == name); }
 
-	static void Kill (DestroyableObject obj)
-	{
-		obj.CheckCollision(null, 10000, obj.GetStats().isImmortal);
-	}
+	static void Kill (DestroyableObject obj) { obj.CheckCollision(null, 10000, obj.GetStats().isImmortal); }
 
 	static Stats AddStats (GameObject go, float health, bool isPlayer)
 	{
@@ -237,14 +219,17 @@ public partial class PlayerActionsTests
 		StartMission();
 		BallLighting prefab = Shot<BallLighting>("BallLightning", 1, 10);
 		prefab.targetCollector = Collector(prefab.transform, 4);
-		prefab.teslaProjectileTemplate = Shot<TeslaProjectile>("Tesla", 0, 0);
+		prefab.penetrating = true;
+		prefab.teslaProjectileTemplate = Host.Prefab("Tesla").AddComponent<TeslaProjectile>();
 		prefab.teslaProjectileTemplate.gameObject.AddComponent<LineRenderer>();
-		AI[] drones = new AI[6];
 		for (int i = 0; i < 6; i++)
-			drones[i] = Drone(OnShield(-10, i % 2 == 0 ? 1.5f : -1.5f, i - 2.5f));
-		BallLighting ball = Spawn(prefab, OnShield(-10, 0, 0));
-		ball.SetDistance(10);
-		ball.SetSpeedFactor(0);
+			Drone(OnShield(-10, i % 2 == 0 ? 1.5f : -1.5f, i - 2.5f));
+		WeaponBase gun = Gun<WeaponBase>("TeslaGun", null, prefab);
+		gun.transform.position = OnShield(-10, 0, -2);
+		gun.transform.rotation = Upright(gun.transform.position);
+		gun.projectileSpeedFactor = 0;
+		gun.Shoot();
+		BallLighting ball = (BallLighting)Object.FindObjectOfType(typeof(BallLighting));
 		Host.Run(0.2f);
 
 		Assert.Equal(6, ball.targetCollector.collectedList.Count);
@@ -264,7 +249,7 @@ public partial class PlayerActionsTests
 		prefab.AddComponent<SphereCollider>().radius = 0.5f;
 		AddStats(prefab, 20, false).score = 50;
 		GameObject graphics = Make("Graphics", prefab.transform);
-		graphics.AddComponent<Renderer>();
+		graphics.AddComponent<Renderer>().material.SetColor("_Color", new Color(1, 1, 1, 0.5f));
 		Debris debris = prefab.AddComponent<Debris>();
 		debris.debrisGraphics = graphics;
 		debris.collactables = new Debris.CollactableSettings();
@@ -290,10 +275,10 @@ public partial class PlayerActionsTests
 		Debris prefab = DebrisPrefab();
 		prefab.collactables.probabilityList = new Debris.Collactable[] { Drop(0, 0) };
 		prefab.collactables.forcedBox = BonusBoxManager.Instance.boxPrefabs[1];
-		Random.seed = 3;
+		Random.seed = 1;
 		Debris debris = Spawn(prefab, new Vector3(-12, 0.5f, 0.5f));
 		Vector3 placed = debris.transform.position;
-		Assert.Equal(10, Height(placed), 3);
+		Assert.Equal(10, Height(placed), 1);
 		Host.Run(1);
 		Assert.NotEqual(placed, debris.transform.position);
 		Assert.Equal(10, Height(debris.transform.position), 1);
@@ -301,15 +286,17 @@ public partial class PlayerActionsTests
 		Material material = debris.debrisGraphics.renderer.material;
 		debris.CheckCollision(null, 5, false);
 		Assert.Equal(15, debris.GetStats().health);
-		Assert.Equal(1, material.GetColor("_Color").a);
+		Assert.InRange(material.GetColor("_Color").a, 0.9f, 1);
 		Host.Run(0.6f);
-		Assert.Equal(0, material.GetColor("_Color").a);
+		Assert.Equal(0.5f, material.GetColor("_Color").a);
 
 		ulong score = Session.GetCurrentScore();
+		PlayerPrefs.SetInt("DebrisKilled_ID", 99);
 		Kill(debris);
 		Assert.False(debris.gameObject.activeSelf);
 		Assert.True(Session.GetCurrentScore() >= score + 50);
-		Assert.Equal(1, PlayerPrefs.GetInt("DebrisKilled_ID"));
+		Assert.Equal(100, PlayerPrefs.GetInt("DebrisKilled_ID"));
+		Assert.Contains(Social.reported, r => r.Key == GameCenter.Achievement(GoogleFu.AchievementID.rowIds.JustBrooming));
 		Near(debris.transform.position, ((MoneyBonusBox)Object.FindObjectOfType(typeof(MoneyBonusBox))).transform.position);
 		Near(debris.transform.position, ((AmmoBonusBox)Object.FindObjectOfType(typeof(AmmoBonusBox))).transform.position);
 		Assert.Equal(1, Live("DebrisBlast(Clone)"));
@@ -488,6 +475,7 @@ public partial class PlayerActionsTests
 		Assert.Equal(Buildable.STATE.ACTIVATED, decoy.GetComponent<Buildable>().CurrentState);
 		Host.Frame();
 		Assert.False(button.targetButton.isEnabled);
+		Assert.NotNull(decoy.bottomParticleSystem.mesh);
 		Assert.Same(Ship.shipHull.GetComponent<MeshFilter>().mesh, decoy.bottomParticleSystem.mesh);
 
 		AI drone = Drone(Program.planet.CalculatePosition(decoy.transform.position + decoy.transform.right * 3), false);

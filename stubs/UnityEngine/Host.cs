@@ -122,7 +122,8 @@ namespace UnityEngine
 		}
 
 		// Brings the scripts of a hierarchy in line with its activity: Awake on first activation, then OnEnable or
-		// OnDisable as they become live or not; deactivation stops coroutines. Held back while a level is built.
+		// OnDisable as they become live or not (a script still in its Awake is left to it); deactivation stops coroutines.
+		// Held back while a level is built.
 		internal static void Refresh (GameObject root)
 		{
 			if (suspend > 0)
@@ -136,12 +137,13 @@ namespace UnityEngine
 			foreach (Component c in go.components.ToArray())
 			{
 				var mb = c as MonoBehaviour;
-				if (mb == null || mb.destroyed)
+				if (mb == null || mb.destroyed || mb.waking)
 					continue;
 				if (!mb.awoken && go.ActiveInHierarchy)
 				{
-					mb.awoken = true;
+					mb.awoken = mb.waking = true;
 					Messages.Call(mb, "Awake");
+					mb.waking = false;
 				}
 				if (mb.IsLive && !mb.live)
 				{
@@ -198,7 +200,8 @@ namespace UnityEngine
 			coroutines.RemoveAll(co => co.done);
 		}
 
-		// Enter and exit between enabled sphere and box colliders on active objects, where either is a trigger.
+		// Enter and exit between enabled sphere and box colliders on active objects, where either is a trigger and they
+		// do not belong to the same rigidbody.
 		static void CheckTriggers ()
 		{
 			var colliders = new List<Collider>();
@@ -207,12 +210,24 @@ namespace UnityEngine
 					foreach (Component c in go.components)
 						if (c is Collider && ((Collider)c).enabled)
 							colliders.Add((Collider)c);
+			int n = colliders.Count;
+			var bodies = new Rigidbody[n];
+			var centres = new Vector3[n];
+			var halves = new Vector3[n];
+			var radii = new float[n];
+			for (int i = 0; i < n; i++)
+			{
+				bodies[i] = Body(colliders[i].transform);
+				colliders[i].Shape(out centres[i], out halves[i], out radii[i]);
+			}
 			var now = new Dictionary<long, Collider[]>();
-			for (int i = 0; i < colliders.Count; i++)
-				for (int j = i + 1; j < colliders.Count; j++)
+			for (int i = 0; i < n; i++)
+				for (int j = i + 1; j < n; j++)
 				{
 					Collider a = colliders[i], b = colliders[j];
-					if (a.gameObject != b.gameObject && (a.isTrigger || b.isTrigger) && Collider.Overlap(a, b))
+					bool sameBody = bodies[i] != null && ReferenceEquals(bodies[i], bodies[j]);
+					if (a.gameObject != b.gameObject && (a.isTrigger || b.isTrigger) && !sameBody
+						&& Collider.Overlap(centres[i], halves[i], radii[i], centres[j], halves[j], radii[j]))
 						now[Key(a, b)] = new[] { a, b };
 				}
 			var enters = new List<Collider[]>();
@@ -230,6 +245,18 @@ namespace UnityEngine
 				SendTrigger("OnTriggerEnter", pair[0], pair[1]);
 			foreach (Collider[] pair in exits)
 				SendTrigger("OnTriggerExit", pair[0], pair[1]);
+		}
+
+		// The rigidbody a collider belongs to: the first one up its parent chain. Colliders of one body never meet.
+		static Rigidbody Body (Transform t)
+		{
+			for (; t != null; t = t.parent)
+			{
+				Rigidbody r = t.GetComponent<Rigidbody>();
+				if (r != null)
+					return r;
+			}
+			return null;
 		}
 
 		static long Key (Collider a, Collider b)

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		internal bool awoken, live, started;
+		internal bool awoken, waking, live, started;
 
 		public Coroutine StartCoroutine (IEnumerator routine)
 		{

@@ -16,12 +16,8 @@ namespace UnityEngine
 			radius = -1;
 		}
 
-		internal static bool Overlap (Collider a, Collider b)
+		internal static bool Overlap (Vector3 ca, Vector3 ha, float ra, Vector3 cb, Vector3 hb, float rb)
 		{
-			Vector3 ca, ha, cb, hb;
-			float ra, rb;
-			a.Shape(out ca, out ha, out ra);
-			b.Shape(out cb, out hb, out rb);
 			if (ra >= 0 && rb >= 0)
 				return Vector3.Distance(ca, cb) <= ra + rb;
 			if (ra < 0 && rb < 0)
