@@ -14,14 +14,20 @@ public static class Program
 	public static GameObject mapButton, startButton, pauseButton;
 	public static MissionSelectButton[] missionButtons;
 	public static HUD hud;
+	public static NukemButton nukeButton;
+	public static BuildDefenceButton defenceButton;
+	public static ShootSpecialButton specialButton;
 	public static Planet planet;
 	public static WaveManager waveManager;
+	// The layers a scene puts shots and target collectors on: they pass through each other.
+	public const int ShotLayer = 8, CollectorLayer = 9;
 
 	public static void Main ()
 	{
 		Register();
 		Application.LoadLevel(0);
 		Host.Run(1);
+		SessionManager.Instance.PlayerShip.nukeCount = 2;
 		Tap(mapButton);
 		Host.Run(1);
 		Tap(missionButtons[0].gameObject);
@@ -35,6 +41,7 @@ public static class Program
 			Host.Run(1);
 			Console.WriteLine(string.Format("{0,3}s  score {1}  bucks {2}  x{3}  lives {4}  {5}",
 				second, hud.scoreLabel.text, hud.bucksLabel.text, hud.multiplierLabel.label.text, hud.lifesLabel.text, hud.waveLabel.text));
+			Act(second);
 		}
 		Console.WriteLine("Window: " + (Window("MissionEndScreen").activeSelf ? "MissionEndScreen" : Window("MissionFailScreen").activeSelf ? "MissionFailScreen" : "none"));
 		Console.WriteLine("Score: " + SessionManager.Instance.GetCurrentScore() + "  Bucks: " + SessionManager.Instance.GetCurrentBucks());
@@ -46,8 +53,36 @@ public static class Program
 		Console.WriteLine("Medals in total: " + ProgressManager.singleton.GetCurrentStarCount());
 	}
 
+	/// <summary>
+	/// What the player does in the second wave: fires a nuke, drags a defence onto the planet, picks
+	/// up the ammo box a kill would drop and drags out the special it hands over.
+	/// </summary>
+	static void Act (int second)
+	{
+		if (second == 13)
+		{
+			Tap(nukeButton.gameObject);
+			Console.WriteLine("      Nuke fired, nukes left: " + nukeButton.amountLabel.text);
+		}
+		else if (second == 14)
+		{
+			Drag(defenceButton.gameObject, 500, 400);
+			Console.WriteLine("      Defence built, defences left: " + defenceButton.countLabel.text);
+			BonusBox box = BonusBoxManager.Instance.GetBonusBox("AmmoBox");
+			box.CachedTransform.position = SessionManager.Instance.PlayerShip.CachedTransform.position;
+			box.CachedGameObject.SetActive(true);
+		}
+		else if (second == 15)
+		{
+			Console.Write("      Special " + specialButton.iconSprite.spriteName);
+			Drag(specialButton.gameObject, 460, 400);
+			Console.WriteLine(" placed, button shows: " + specialButton.iconSprite.spriteName);
+		}
+	}
+
 	public static void Register ()
 	{
+		Physics.IgnoreLayerCollision(ShotLayer, CollectorLayer);
 		Host.AddLevel("Menu", BuildMenu);
 		Host.AddLevel("Mission1", BuildMission);
 	}
@@ -60,6 +95,18 @@ public static class Program
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>
+	/// A drag off a HUD button to a screen point and the release there.
+	/// </summary>
+	public static void Drag (GameObject button, float x, float y)
+	{
+		UICamera.currentTouchID = 0;
+		UICamera.currentTouch.pos = new Vector2(x, y);
+		button.SendMessage("OnDrag", new Vector2(0, 0));
+		Host.Frame();
+		button.SendMessage("OnPress", false);
 	}
 
 	public static GameObject Window (string name)
@@ -95,7 +142,7 @@ public static class Program
 		return Make(name, parent).AddComponent<T>();
 	}
 
-	static SphereCollider Trigger (GameObject go, float radius)
+	public static SphereCollider Trigger (GameObject go, float radius)
 	{
 		SphereCollider c = go.AddComponent<SphereCollider>();
 		c.radius = radius;
@@ -103,7 +150,15 @@ public static class Program
 		return c;
 	}
 
-	static Stats AddStats (GameObject go, float health, float speed, int score, bool isPlayer)
+	public static TriggerCollector Collector (Transform parent, float radius)
+	{
+		GameObject go = Make("Collector", parent);
+		go.layer = CollectorLayer;
+		Trigger(go, radius);
+		return go.AddComponent<TriggerCollector>();
+	}
+
+	public static Stats AddStats (GameObject go, float health, float speed, int score, bool isPlayer)
 	{
 		Stats s = go.AddComponent<Stats>();
 		s.health = s.maxHealth = health;
@@ -116,7 +171,7 @@ public static class Program
 	/// <summary>
 	/// A target that shots can hit: a trigger sphere whose CollisionInfo names the object.
 	/// </summary>
-	static void Hittable (DestroyableObject obj, float radius)
+	public static void Hittable (DestroyableObject obj, float radius)
 	{
 		obj.gameObject.AddComponent<CollisionInfo>().targetObject = obj;
 		obj.GetComponent<CollisionInfo>().targetCollider = Trigger(obj.gameObject, radius);
@@ -132,6 +187,17 @@ public static class Program
 		GameObject go = Make(name, parent);
 		go.AddComponent<BoxCollider>();
 		return go;
+	}
+
+	/// <summary>
+	/// A button along the bottom of the HUD (the UI camera sees 64 pixels a unit).
+	/// </summary>
+	static T HudButton<T> (string name, Transform hud, float x) where T : Component
+	{
+		GameObject go = Button(name, hud);
+		go.transform.localPosition = new Vector3(x, -4, 0);
+		go.AddComponent<UIButton>();
+		return go.AddComponent<T>();
 	}
 
 	static T NewWindow<T> (string name, Transform root, bool active) where T : Component
@@ -174,6 +240,7 @@ public static class Program
 	static ProjectileBase Shot (string name, float damage, float ttl)
 	{
 		GameObject go = Host.Prefab(name);
+		go.layer = ShotLayer;
 		ProjectileBase shot = go.AddComponent<ProjectileBase>();
 		shot.projectileHolder = Make("Holder", go.transform);
 		shot.defaultDamage = damage;
@@ -211,7 +278,8 @@ public static class Program
 
 	/// <summary>
 	/// The player's ship: hull holder with the owned starter hull in its slot, its turret on the
-	/// weapon holder with an automatic Brewster gun on the mount, armour, a camera above it.
+	/// weapon holder with an automatic Brewster gun on the mount, armour, two turrets (level 1) in
+	/// its first defence slot, a camera above it.
 	/// </summary>
 	public static PlayerShip BuildPlayerShip (GameObject hullPrefab)
 	{
@@ -236,9 +304,56 @@ public static class Program
 		ship.mainWeapon.weaponType = WeaponBase.TYPE.BREWSTER;
 		ship.mainWeapon.gameObject.AddComponent<UpgradeInfo>();
 		ship.armor = go.GetComponent<Armor>();
+		ship.buildables[0] = TurretPrefab();
+		ship.inventory.AddItem(Inventory.ITEM_TYPE.BUILDABLE_DEFENCE, ship.buildables[0]);
+		ship.inventory.AddItem(Inventory.ITEM_TYPE.BUILDABLE_DEFENCE, ship.buildables[0]).currentLevel = 1;
 		ship.mainCamera = Add<Camera>("Camera", go.transform);
 		ship.mainCamera.transform.localPosition = new Vector3(0, 20, 0);
 		return ship;
+	}
+
+	/// <summary>
+	/// The ship's defence: a turret whose upgrade level sets its health, firing at the first enemy
+	/// its collector holds.
+	/// </summary>
+	static GameObject TurretPrefab ()
+	{
+		GameObject go = Host.Prefab("Turret");
+		AddStats(go, 10, 0, 0, true);
+		go.AddComponent<UpgradeInfo>().upgrades = new UpgradeInfo.Upgrade[] { Health(40), Health(80) };
+		go.AddComponent<Buildable>();
+		BuildableWeapon turret = go.AddComponent<BuildableWeapon>();
+		Hittable(turret, 0.5f);
+		turret.weapon = Gun("Gun", go.transform, Shot("TurretShot", 10, 1), 0.3f, 1);
+		turret.weapon.shootAutomatic = false;
+		turret.targetCollector = Collector(go.transform, 5);
+		return go;
+	}
+
+	static UpgradeInfo.Upgrade Health (float value)
+	{
+		UpgradeInfo.Upgrade u = new UpgradeInfo.Upgrade();
+		u.values = new UpgradeInfo.Upgrade.UpgradeValue[] { new UpgradeInfo.Upgrade.UpgradeValue() };
+		u.values[0].valueName = "Health";
+		u.values[0].upgradeValue = value;
+		return u;
+	}
+
+	/// <summary>
+	/// The special an ammo box hands over: a decoy that takes the ship's look and lures the enemies
+	/// near it for its lifetime.
+	/// </summary>
+	static SpecialWeapon DecoyPrefab ()
+	{
+		GameObject go = Host.Prefab("Decoy");
+		AddStats(go, 50, 1, 0, true);
+		Decoy decoy = go.AddComponent<Decoy>();
+		decoy.TTL = 3;
+		decoy.topParticleSystem = Add<ParticleSystemRenderer>("Top", go.transform);
+		decoy.bottomParticleSystem = Add<ParticleSystemRenderer>("Bottom", go.transform);
+		decoy.shipHullHolder = Make("HullHolder", go.transform);
+		decoy.closestTargetsCollector = Collector(go.transform, 4);
+		return go.AddComponent<SpecialWeapon>();
 	}
 
 	/// <summary>
@@ -335,6 +450,21 @@ public static class Program
 			icons[i] = Add<UISprite>("Objective" + i, ht);
 		h.firstObjectiveIcon = icons[0]; h.secondObjectiveIcon = icons[1]; h.thirdObjectiveIcon = icons[2];
 		h.firstObjectiveIconBG = icons[3]; h.secondObjectiveIconBG = icons[4]; h.thirdObjectiveIconBG = icons[5];
+		nukeButton = HudButton<NukemButton>("Nuke_btn", ht, -6);
+		nukeButton.amountLabel = Label("Amount", nukeButton.transform);
+		nukeButton.background = Add<UISprite>("Background", nukeButton.transform);
+		nukeButton.triggerCollector = Collector(nukeButton.transform, 1);
+		nukeButton.triggerCollector.gameObject.SetActive(false);
+		nukeButton.explosionEffect = Host.Prefab("NukeBlast").AddComponent<ParticlePlayer>();
+		nukeButton.nukeStore = Make("NukeStore", nukeButton.transform);
+		nukeButton.nukeStore.SetActive(false);
+		nukeButton.exitNukeStore = Button("Exit_btn", nukeButton.nukeStore.transform);
+		defenceButton = HudButton<BuildDefenceButton>("BuildDefence_btn", ht, 6);
+		defenceButton.countLabel = Label("Count", defenceButton.transform);
+		defenceButton.background = Add<UISprite>("Background", defenceButton.transform);
+		specialButton = HudButton<ShootSpecialButton>("Special_btn", ht, 4.5f);
+		specialButton.iconSprite = Add<UISprite>("Icon", specialButton.transform);
+		specialButton.targetButton = specialButton.GetComponent<UIButton>();
 
 		HUDPause pause = NewWindow<HUDPause>("HUDPause", r, false);
 		Add<UIBehaviour>("MainMenu_btn", pause.transform).gameObject.AddComponent<BoxCollider>();
@@ -398,7 +528,7 @@ public static class Program
 		money.maxValue = 100;
 		Trigger(moneyBox, 0.5f);
 		GameObject ammoBox = Host.Prefab("AmmoBox");
-		ammoBox.AddComponent<AmmoBonusBox>();
+		ammoBox.AddComponent<AmmoBonusBox>().specialWeapon = DecoyPrefab();
 		Trigger(ammoBox, 0.5f);
 		boxManager.boxPrefabs = new BonusBox[] { money, ammoBox.GetComponent<AmmoBonusBox>() };
 

@@ -9,8 +9,9 @@ public class PlayerActionsTests
 	static PlayerShip Ship { get { return SessionManager.Instance.PlayerShip; } }
 
 	/// <summary>
-	/// The first mission loaded from the menu, its loading screen tapped and its countdown run. The
-	/// tests play on the planet's -x side, away from the waves and the ship's line of fire.
+	/// The first mission loaded from the menu with two nukes on the ship, its loading screen tapped
+	/// and its countdown run. The tests play on the planet's -x side, away from the waves and the
+	/// ship's line of fire.
 	/// </summary>
 	static void StartMission ()
 	{
@@ -18,6 +19,7 @@ public class PlayerActionsTests
 		Program.Register();
 		Application.LoadLevel(0);
 		Host.Run(0.5f);
+		Ship.nukeCount = 2;
 		ProgressManager.singleton.SelectMission(ProgressManager.MissionType.CAMPAIGN, 0);
 		Application.LoadLevel("Mission1");
 		Host.Frame();
@@ -52,21 +54,6 @@ public class PlayerActionsTests
 		return go;
 	}
 
-	static SphereCollider Trigger (GameObject go, float radius)
-	{
-		SphereCollider c = go.AddComponent<SphereCollider>();
-		c.radius = radius;
-		c.isTrigger = true;
-		return c;
-	}
-
-	static TriggerCollector Collector (Transform parent, float radius)
-	{
-		GameObject go = Make("Collector", parent);
-		Trigger(go, radius);
-		return go.AddComponent<TriggerCollector>();
-	}
-
 	static GameObject Blast (string name)
 	{
 		GameObject go = Host.Prefab(name);
@@ -80,8 +67,9 @@ public class PlayerActionsTests
 	static T Shot<T> (string name, float damage, float ttl) where T : ProjectileBase
 	{
 		GameObject go = Host.Prefab(name);
+		go.layer = Program.ShotLayer;
 		go.AddComponent<Rigidbody>();
-		Trigger(go, 0.3f);
+		Program.Trigger(go, 0.3f);
 		T shot = go.AddComponent<T>();
 		shot.projectileHolder = Make("Holder", go.transform);
 		shot.onHitParticle = Blast(name + "Blast");
@@ -107,20 +95,6 @@ public class PlayerActionsTests
 
 	static void Kill (DestroyableObject obj) { obj.CheckCollision(null, 10000, obj.GetStats().isImmortal); }
 
-	static Stats AddStats (GameObject go, float health, bool isPlayer)
-	{
-		Stats s = go.AddComponent<Stats>();
-		s.health = s.maxHealth = health;
-		s.isPlayer = isPlayer;
-		return s;
-	}
-
-	static void Hittable (DestroyableObject obj, float radius)
-	{
-		obj.gameObject.AddComponent<CollisionInfo>().targetObject = obj;
-		Trigger(obj.gameObject, radius);
-	}
-
 	static T Gun<T> (string name, Transform parent, ProjectileBase shot) where T : WeaponBase
 	{
 		T gun = Make(name, parent).AddComponent<T>();
@@ -129,21 +103,6 @@ public class PlayerActionsTests
 		gun.barrelTransfrom = Make("Barrel", gun.transform).transform;
 		gun.barrelTransfrom.localPosition = new Vector3(0, 0, 2);
 		return gun;
-	}
-
-	/// <summary>
-	/// A HUD control made as a scene holds it: built inactive under the HUD, shown when ready.
-	/// </summary>
-	static T HudControl<T> (string name, System.Action<T> setup) where T : Component
-	{
-		GameObject go = Make(name, Program.hud.transform);
-		go.SetActive(false);
-		go.AddComponent<BoxCollider>();
-		go.AddComponent<UIButton>();
-		T c = go.AddComponent<T>();
-		setup(c);
-		go.SetActive(true);
-		return c;
 	}
 
 	static void Touch (float x, float y)
@@ -160,8 +119,8 @@ public class PlayerActionsTests
 		prefab.homing = prefab.isPlayer = true;
 		prefab.rotationSpeed = 10;
 		prefab.moveSpeed = 0.3f;
-		prefab.targetCollector = Collector(prefab.transform, 5);
-		prefab.collector = Collector(prefab.transform, 2);
+		prefab.targetCollector = Program.Collector(prefab.transform, 5);
+		prefab.collector = Program.Collector(prefab.transform, 2);
 		AI target = Drone(OnShield(-10, 2.5f, 3));
 		AI near = Drone(OnShield(-10, 3.2f, 3.6f));
 		AI far = Drone(OnShield(-10, -4, 3));
@@ -190,7 +149,7 @@ public class PlayerActionsTests
 	{
 		StartMission();
 		GrenadeProjectile prefab = Shot<GrenadeProjectile>("Grenade", 50, 0);
-		prefab.targetCollector = Collector(prefab.transform, 3);
+		prefab.targetCollector = Program.Collector(prefab.transform, 3);
 		AI drone = Drone(OnShield(-10, 0, 1.5f));
 		Vector3 start = OnShield(-10, 0, 0) * 1.05f;
 		GrenadeProjectile grenade = Spawn(prefab, start);
@@ -218,7 +177,7 @@ public class PlayerActionsTests
 	{
 		StartMission();
 		BallLighting prefab = Shot<BallLighting>("BallLightning", 1, 10);
-		prefab.targetCollector = Collector(prefab.transform, 4);
+		prefab.targetCollector = Program.Collector(prefab.transform, 4);
 		prefab.penetrating = true;
 		prefab.teslaProjectileTemplate = Host.Prefab("Tesla").AddComponent<TeslaProjectile>();
 		prefab.teslaProjectileTemplate.gameObject.AddComponent<LineRenderer>();
@@ -247,7 +206,7 @@ public class PlayerActionsTests
 		GameObject prefab = Host.Prefab("Debris");
 		prefab.AddComponent<Rigidbody>();
 		prefab.AddComponent<SphereCollider>().radius = 0.5f;
-		AddStats(prefab, 20, false).score = 50;
+		Program.AddStats(prefab, 20, 0, 50, false);
 		GameObject graphics = Make("Graphics", prefab.transform);
 		graphics.AddComponent<Renderer>().material.SetColor("_Color", new Color(1, 1, 1, 0.5f));
 		Debris debris = prefab.AddComponent<Debris>();
@@ -328,20 +287,7 @@ public class PlayerActionsTests
 	public void Job11_NukeKillsEveryCollectedEnemyThenCoolsDown_WithoutNukesTheStoreOpens ()
 	{
 		StartMission();
-		Ship.nukeCount = 2;
-		GameObject collector = new GameObject("NukeCollector");
-		Trigger(collector, 1);
-		collector.AddComponent<TriggerCollector>();
-		collector.SetActive(false);
-		NukemButton nuke = HudControl<NukemButton>("Nuke_btn", n => {
-			n.amountLabel = Make("Amount", n.transform).AddComponent<UILabel>();
-			n.background = Make("Background", n.transform).AddComponent<UISprite>();
-			n.triggerCollector = collector.GetComponent<TriggerCollector>();
-			n.explosionEffect = Blast("NukeBlast").GetComponent<ParticlePlayer>();
-			n.nukeStore = Make("NukeStore", n.transform);
-			n.nukeStore.SetActive(false);
-			n.exitNukeStore = Make("Exit_btn", n.nukeStore.transform);
-		});
+		NukemButton nuke = Program.nukeButton;
 		AI a = Drone(OnShield(-10, 0, 2)), b = Drone(OnShield(10, 0, 2));
 		Host.Run(0.2f);
 		Assert.Equal("2", nuke.amountLabel.text);
@@ -367,35 +313,11 @@ public class PlayerActionsTests
 		Assert.Equal(1, Time.timeScale);
 	}
 
-	static UpgradeInfo.Upgrade Health (float value)
-	{
-		UpgradeInfo.Upgrade u = new UpgradeInfo.Upgrade();
-		u.values = new UpgradeInfo.Upgrade.UpgradeValue[] { new UpgradeInfo.Upgrade.UpgradeValue() };
-		u.values[0].valueName = "Health";
-		u.values[0].upgradeValue = value;
-		return u;
-	}
-
 	[Fact]
 	public void Job12_DefenceButtonPlacesTurretsFromTheInventoryAndTheyFire ()
 	{
 		StartMission();
-		GameObject turret = Host.Prefab("Turret");
-		AddStats(turret, 10, true);
-		turret.AddComponent<UpgradeInfo>().upgrades = new UpgradeInfo.Upgrade[] { Health(40), Health(80) };
-		turret.AddComponent<Buildable>();
-		BuildableWeapon weapon = turret.AddComponent<BuildableWeapon>();
-		Hittable(weapon, 0.5f);
-		weapon.weapon = Gun<WeaponBase>("Gun", turret.transform, Shot<ProjectileBase>("TurretShot", 10, 1));
-		weapon.weapon.projectile.penetrating = true;
-		weapon.targetCollector = Collector(turret.transform, 5);
-		Ship.buildables[0] = turret;
-		Ship.GetInventory().AddItem(Inventory.ITEM_TYPE.BUILDABLE_DEFENCE, turret);
-		Ship.GetInventory().AddItem(Inventory.ITEM_TYPE.BUILDABLE_DEFENCE, turret).currentLevel = 1;
-		BuildDefenceButton button = HudControl<BuildDefenceButton>("Defence_btn", b => {
-			b.countLabel = Make("Count", b.transform).AddComponent<UILabel>();
-			b.background = Make("Background", b.transform).AddComponent<UISprite>();
-		});
+		BuildDefenceButton button = Program.defenceButton;
 		Host.Frame();
 		Assert.Equal("||", button.countLabel.text);
 		Assert.Equal("Icon_Turret", button.background.spriteName);
@@ -431,35 +353,12 @@ public class PlayerActionsTests
 		Assert.Equal(0, Ship.GetInventory().GetItem(Inventory.ITEM_TYPE.BUILDABLE_DEFENCE, "Turret").currentCount);
 	}
 
-	static SpecialWeapon Special (GameObject prefab)
-	{
-		SpecialWeapon special = prefab.AddComponent<SpecialWeapon>();
-		Ship.specialWeapon = special;
-		return special;
-	}
-
-	static ShootSpecialButton SpecialButton ()
-	{
-		return HudControl<ShootSpecialButton>("Special_btn", b => {
-			b.iconSprite = Make("Icon", b.transform).AddComponent<UISprite>();
-			b.targetButton = b.GetComponent<UIButton>();
-		});
-	}
-
 	[Fact]
 	public void Job13_SpecialButtonPlacesADecoyThatLuresEnemiesForItsLifetime ()
 	{
 		StartMission();
-		GameObject prefab = Host.Prefab("Decoy");
-		AddStats(prefab, 50, true).speed = 1;
-		Decoy decoy = prefab.AddComponent<Decoy>();
-		decoy.TTL = 3;
-		decoy.topParticleSystem = Make("Top", prefab.transform).AddComponent<ParticleSystemRenderer>();
-		decoy.bottomParticleSystem = Make("Bottom", prefab.transform).AddComponent<ParticleSystemRenderer>();
-		decoy.shipHullHolder = Make("HullHolder", prefab.transform);
-		decoy.closestTargetsCollector = Collector(prefab.transform, 4);
-		Special(prefab);
-		ShootSpecialButton button = SpecialButton();
+		BonusBoxManager.Instance.GetBonusBox("AmmoBox").OnBonus();
+		ShootSpecialButton button = Program.specialButton;
 		Host.Run(0.2f);
 		Assert.True(button.targetButton.isEnabled);
 		Assert.Equal("Icon_Decoy", button.iconSprite.spriteName);
@@ -467,7 +366,7 @@ public class PlayerActionsTests
 
 		Touch(600, 300);
 		button.gameObject.SendMessage("OnDrag", new Vector2(0, 0));
-		decoy = (Decoy)Object.FindObjectOfType(typeof(Decoy));
+		Decoy decoy = (Decoy)Object.FindObjectOfType(typeof(Decoy));
 		Assert.Equal(Buildable.STATE.PLACING_IN, decoy.GetComponent<Buildable>().CurrentState);
 		Host.Frame();
 		button.gameObject.SendMessage("OnPress", false);
@@ -489,17 +388,12 @@ public class PlayerActionsTests
 	public void Job13_PushSpecialPushesEnemiesAwayFromThePlayerForTwoSeconds ()
 	{
 		StartMission();
-		GameObject prefab = Host.Prefab("Push");
-		SpecialWeapon push = Special(prefab);
+		SpecialWeapon push = Ship.specialWeapon = Host.Prefab("Push").AddComponent<SpecialWeapon>();
 		push.pushForce = 3;
-		push.targetCollector = Collector(prefab.transform, 30);
-		ShootSpecialButton button = SpecialButton();
+		push.targetCollector = Program.Collector(push.transform, 30);
 		AI drone = Drone(OnShield(-3, 9, 0), false);
 		Host.Run(1.5f);
-		Touch(480, 320);
-		button.gameObject.SendMessage("OnDrag", new Vector2(0, 0));
-		Host.Frame();
-		button.gameObject.SendMessage("OnPress", false);
+		Program.Drag(Program.specialButton.gameObject, 480, 320);
 		Assert.NotNull(drone.GetComponent<PushEffect>());
 		float distance = Vector3.Distance(drone.transform.position, Ship.CachedTransform.position);
 		Host.Run(1);
@@ -510,9 +404,8 @@ public class PlayerActionsTests
 
 	static Animator BossParts (GameObject prefab, float health)
 	{
-		AddStats(prefab, health, false).isImmortal = true;
-		prefab.GetComponent<Stats>().speed = 1;
-		Hittable(prefab.GetComponent<AI>(), 1);
+		Program.AddStats(prefab, health, 1, 0, false).isImmortal = true;
+		Program.Hittable(prefab.GetComponent<AI>(), 1);
 		prefab.GetComponent<AI>().shipHullHolder = Make("HullHolder", prefab.transform);
 		return prefab.AddComponent<Animator>();
 	}
@@ -541,7 +434,7 @@ public class PlayerActionsTests
 		for (int i = 0; i < 2; i++)
 		{
 			DestroyableObject part = Make("Tail" + i, prefab.transform).AddComponent<DestroyableObject>();
-			AddStats(part.gameObject, 10, false).isImmortal = i > 0;
+			Program.AddStats(part.gameObject, 10, 0, 0, false).isImmortal = i > 0;
 			snake.tailParts.Add(part);
 		}
 		snake = Spawn(snake, OnShield(-10, 0, 0));
@@ -599,7 +492,7 @@ public class PlayerActionsTests
 		tower.animator = BossParts(prefab, 100);
 		tower.GetComponent<Stats>().isImmortal = false;
 		tower.pushEffect = prefab.AddComponent<ParticleSystem>();
-		tower.closestTargetsCollector = Collector(prefab.transform, 5);
+		tower.closestTargetsCollector = Program.Collector(prefab.transform, 5);
 		tower.closestTargetsCollector.collectPlayer = true;
 		tower = Spawn(tower, OnShield(0, 7, -7));
 		tower.name = "TowerBoss";
@@ -653,12 +546,12 @@ public class PlayerActionsTests
 		Near(new Vector3(-10, 0, 0), mover.shipBase.transform.position);
 
 		ShipPath path = Make("Path", null).AddComponent<ShipPath>();
-		Trigger(path.gameObject, 0.5f).transform.position = new Vector3(-20, 0, 5);
+		Program.Trigger(path.gameObject, 0.5f).transform.position = new Vector3(-20, 0, 5);
 		ShipWaypoint waypoint = Make("Waypoint", null).AddComponent<ShipWaypoint>();
 		waypoint.transform.position = new Vector3(-20, 0, 0);
 		path.waypoints.Add(waypoint);
 		Host.Frame();
-		Trigger(Make("Stranger", null), 0.5f).transform.position = new Vector3(-20, 0, 0);
+		Program.Trigger(Make("Stranger", null), 0.5f).transform.position = new Vector3(-20, 0, 0);
 		Host.Frame();
 		Assert.True(waypoint != null);
 		path.transform.position = new Vector3(-20, 0, 0);

@@ -9,6 +9,7 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool activeSelfValue = true;
 		internal bool keepOnLoad;
+		public int layer;
 		Transform m_transform;
 
 		public GameObject (string name)

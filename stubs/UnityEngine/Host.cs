@@ -96,7 +96,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		// Destroys everything and clears levels, PlayerPrefs, logged errors, time, Random and Social.
+		// Destroys everything and clears levels, PlayerPrefs, logged errors, time, Random, Social and the layer matrix.
 		public static void Reset ()
 		{
 			for (int guard = 0; objects.Count > 0 && guard < 10; guard++)
@@ -108,6 +108,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			levels.Clear();
 			s_Overlaps.Clear();
+			Physics.ignored.Clear();
 			s_PrefabHolder = null;
 			PlayerPrefs.values.Clear();
 			Debug.errors.Clear();
@@ -200,8 +201,8 @@ namespace UnityEngine
 			coroutines.RemoveAll(co => co.done);
 		}
 
-		// Enter and exit between enabled sphere and box colliders on active objects, where either is a trigger and they
-		// do not belong to the same rigidbody.
+		// Enter and exit between enabled sphere and box colliders on active objects, where either is a trigger, they
+		// do not belong to the same rigidbody and their layers meet.
 		static void CheckTriggers ()
 		{
 			var colliders = new List<Collider>();
@@ -227,6 +228,7 @@ namespace UnityEngine
 					Collider a = colliders[i], b = colliders[j];
 					bool sameBody = bodies[i] != null && ReferenceEquals(bodies[i], bodies[j]);
 					if (a.gameObject != b.gameObject && (a.isTrigger || b.isTrigger) && !sameBody
+						&& Physics.Meet(a.gameObject.layer, b.gameObject.layer)
 						&& Collider.Overlap(centres[i], halves[i], radii[i], centres[j], halves[j], radii[j]))
 						now[Key(a, b)] = new[] { a, b };
 				}

@@ -135,6 +135,7 @@ namespace UnityEngine
 		{
 			var go = new GameObject(src.name);
 			go.activeSelfValue = src.activeSelf;
+			go.layer = src.layer;
 			map[src] = go;
 			foreach (Component c in src.components)
 				map[c] = c is Transform ? go.transform : go.Add(c.GetType());

@@ -1,8 +1,31 @@
-// Stand-in for the Unity engine: colliders (triggers only, checked by the frame loop) and a rigidbody that holds its settings.
+// Stand-in for the Unity engine: colliders (triggers only, checked by the frame loop), a rigidbody that holds its settings
+// and the layer collision matrix.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	// The layer pairs whose colliders never meet (the project's physics settings).
+	public static class Physics
+	{
+		internal static readonly HashSet<int> ignored = new HashSet<int>();
+
+		public static void IgnoreLayerCollision (int layer1, int layer2)
+		{
+			ignored.Add(Pair(layer1, layer2));
+		}
+
+		internal static bool Meet (int layer1, int layer2)
+		{
+			return !ignored.Contains(Pair(layer1, layer2));
+		}
+
+		static int Pair (int a, int b)
+		{
+			return Math.Min(a, b) * 32 + Math.Max(a, b);
+		}
+	}
+
 	public class Collider : Component
 	{
 		public bool enabled = true;
