@@ -13,12 +13,13 @@ public class MissionTests
 	/// The menu, the first mission chosen, its level loaded and the loading screen tapped: the
 	/// countdown runs and the session starts.
 	/// </summary>
-	static void StartMission (bool countdown = true)
+	internal static void StartMission (bool countdown = true, int nukes = 0)
 	{
 		Host.Reset();
 		Program.Register();
 		Application.LoadLevel(0);
 		Host.Run(0.5f);
+		Ship.nukeCount = nukes;
 		ProgressManager.singleton.SelectMission(ProgressManager.MissionType.CAMPAIGN, 0);
 		Application.LoadLevel("Mission1");
 		Host.Frame();

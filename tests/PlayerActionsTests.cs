@@ -9,25 +9,12 @@ public class PlayerActionsTests
 	static PlayerShip Ship { get { return SessionManager.Instance.PlayerShip; } }
 
 	/// <summary>
-	/// The first mission loaded from the menu with two nukes on the ship, its loading screen tapped
-	/// and its countdown run. The tests play on the planet's -x side, away from the waves and the
-	/// ship's line of fire.
+	/// The first mission with two nukes on the ship. The tests play on the planet's -x side, away
+	/// from the waves and the ship's line of fire.
 	/// </summary>
 	static void StartMission ()
 	{
-		Host.Reset();
-		Program.Register();
-		Application.LoadLevel(0);
-		Host.Run(0.5f);
-		Ship.nukeCount = 2;
-		ProgressManager.singleton.SelectMission(ProgressManager.MissionType.CAMPAIGN, 0);
-		Application.LoadLevel("Mission1");
-		Host.Frame();
-		LoadingScreen loading = (LoadingScreen)NGUIManager.singleton.ShowWindow("LoadingScreen", true);
-		Host.Frame();
-		loading.LevelLoaded(true);
-		Program.Tap(loading.gameObject);
-		Host.Run(3.5f);
+		MissionTests.StartMission(true, 2);
 	}
 
 	static Vector3 OnShield (float x, float y, float z) { return Program.planet.CalculatePosition(new Vector3(x, y, z)); }

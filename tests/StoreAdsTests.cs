@@ -46,15 +46,7 @@ public class StoreAdsTests : System.IDisposable
 
 	static void StartMission ()
 	{
-		LoadMenu();
-		ProgressManager.singleton.SelectMission(ProgressManager.MissionType.CAMPAIGN, 0);
-		Application.LoadLevel("Mission1");
-		Host.Frame();
-		LoadingScreen loading = (LoadingScreen)NGUIManager.singleton.ShowWindow("LoadingScreen", true);
-		Host.Frame();
-		loading.LevelLoaded(true);
-		Program.Tap(loading.gameObject);
-		Host.Run(3.5f);
+		MissionTests.StartMission();
 	}
 
 	static ProductButton Product (INAPPS.rowIds id, Transform parent)
