@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -43,11 +42,14 @@ public static class Program
 				second, hud.scoreLabel.text, hud.bucksLabel.text, hud.multiplierLabel.label.text, hud.lifesLabel.text, hud.waveLabel.text));
 			Act(second);
 		}
-		Console.WriteLine("Window: " + (Window("MissionEndScreen").activeSelf ? "MissionEndScreen" : Window("MissionFailScreen").activeSelf ? "MissionFailScreen" : "none"));
+		GameObject end = Window("MissionEndScreen");
+		Console.WriteLine("Window: " + (end.activeSelf ? "MissionEndScreen" : Window("MissionFailScreen").activeSelf ? "MissionFailScreen" : "none"));
 		Console.WriteLine("Score: " + SessionManager.Instance.GetCurrentScore() + "  Bucks: " + SessionManager.Instance.GetCurrentBucks());
-		BonusScoreWindow bonus = Window("MissionEndScreen").GetComponentInChildren<BonusScoreWindow>();
-		if (Window("MissionEndScreen").activeSelf)
+		if (end.activeSelf)
+		{
+			BonusScoreWindow bonus = end.GetComponentInChildren<BonusScoreWindow>();
 			Console.WriteLine("Life bonus: " + bonus.lifeBonus.valueLabel.text + " = " + bonus.lifeBonus.totalValueLabel.text);
+		}
 		foreach (ProgressManager.MissionStar star in ProgressManager.singleton.selectedMission.stars)
 			Console.WriteLine("Medal " + star.starType + ": " + (star.isPassed ? "won" : "not won"));
 		Console.WriteLine("Medals in total: " + ProgressManager.singleton.GetCurrentStarCount());
@@ -190,6 +192,17 @@ public static class Program
 	}
 
 	/// <summary>
+	/// A button that shows the element when tapped.
+	/// </summary>
+	static GameObject Shows (GameObject button, GameObject element)
+	{
+		ShowWindow show = button.AddComponent<ShowWindow>();
+		show.elementToShow = element;
+		show.show = true;
+		return button;
+	}
+
+	/// <summary>
 	/// A button along the bottom of the HUD (the UI camera sees 64 pixels a unit).
 	/// </summary>
 	static T HudButton<T> (string name, Transform hud, float x) where T : Component
@@ -216,17 +229,17 @@ public static class Program
 	/// What every level holds: the managers and the player's objects, which live across loads and are
 	/// built only when a load did not keep them.
 	/// </summary>
-	public static void BuildPersistent ()
+	static void BuildPersistent ()
 	{
 		if (Missing(typeof(SoundManager)))
-			Make("SoundManager", null).AddComponent<SoundManager>();
+			Add<SoundManager>("SoundManager", null);
 		if (Missing(typeof(ProgressManager)))
-			Make("ProgressManager", null).AddComponent<ProgressManager>();
+			Add<ProgressManager>("ProgressManager", null);
 		if (Missing(typeof(StoreManager)))
-			Make("StoreManager", null).AddComponent<StoreManager>();
+			Add<StoreManager>("StoreManager", null);
 		if (Missing(typeof(ShopManager)))
 		{
-			ShopManager shop = Make("ShopManager", null).AddComponent<ShopManager>();
+			ShopManager shop = Add<ShopManager>("ShopManager", null);
 			shop.itemPrefabs = new GameObject[] { HullPrefab("Hull_Scout"), HullPrefab("Hull_Raider"), HullPrefab("Hull_Bastion") };
 		}
 		if (Missing(typeof(PlayerShip)))
@@ -270,9 +283,10 @@ public static class Program
 		GameObject go = Host.Prefab(name);
 		go.AddComponent<MeshFilter>().mesh = new Mesh();
 		go.AddComponent<UpgradeInfo>();
-		go.AddComponent<Hull>().weaponHolder = Make("Turret", go.transform);
-		go.GetComponent<Hull>().weaponHolder.AddComponent<MeshFilter>().mesh = new Mesh();
-		Make("Mount", go.GetComponent<Hull>().weaponHolder.transform);
+		GameObject turret = Make("Turret", go.transform);
+		turret.AddComponent<MeshFilter>().mesh = new Mesh();
+		Make("Mount", turret.transform);
+		go.AddComponent<Hull>().weaponHolder = turret;
 		return go;
 	}
 
@@ -281,7 +295,7 @@ public static class Program
 	/// weapon holder with an automatic Brewster gun on the mount, armour, two turrets (level 1) in
 	/// its first defence slot, a camera above it.
 	/// </summary>
-	public static PlayerShip BuildPlayerShip (GameObject hullPrefab)
+	static PlayerShip BuildPlayerShip (GameObject hullPrefab)
 	{
 		GameObject go = Make("PlayerShip", null);
 		Stats stats = AddStats(go, 100, 0, 0, true);
@@ -360,7 +374,7 @@ public static class Program
 	/// The interface: UI root with the window manager, a UI camera and every window of the game,
 	/// far from the planet so its colliders touch nothing there.
 	/// </summary>
-	public static void BuildUIRoot ()
+	static void BuildUIRoot ()
 	{
 		GameObject root = Make("UIRoot", null, new Vector3(0, 0, 1000));
 		root.AddComponent<UIRoot>();
@@ -376,9 +390,7 @@ public static class Program
 		MapWindow map = NewWindow<MapWindow>("MapWindow", r, false);
 		map.gameObject.AddComponent<TweenPosition>();
 		map.medalsLabel = Label("Medals", map.transform);
-		map.backButton = Button("Back_btn", map.transform);
-		map.backButton.AddComponent<ShowWindow>().elementToShow = hangar.gameObject;
-		map.backButton.GetComponent<ShowWindow>().show = true;
+		map.backButton = Shows(Button("Back_btn", map.transform), hangar.gameObject);
 		map.missionSets = new MapWindow.MissionSelection[0];
 		map.startMission = Button("StartMission_btn", map.transform).AddComponent<UIButton>();
 		DescriptionPanel desc = Add<DescriptionPanel>("DescriptionPanel", map.transform);
@@ -403,8 +415,7 @@ public static class Program
 		{
 			GameObject b = Button("Mission" + (i + 1) + "_btn", missions.transform);
 			b.AddComponent<UIButton>().tweenTarget = Add<UISprite>("Image", b.transform).gameObject;
-			b.AddComponent<ShowWindow>().elementToShow = desc.gameObject;
-			b.GetComponent<ShowWindow>().show = true;
+			Shows(b, desc.gameObject);
 			b.AddComponent<PlayTween>();
 			MissionSelectButton m = missionButtons[i] = b.AddComponent<MissionSelectButton>();
 			m.missionID = i;
@@ -416,9 +427,7 @@ public static class Program
 			m.elementToShowIfNotEnoughMedals = Make("NotEnoughMedals", b.transform);
 			m.elementToShowIfNotEnoughMedals.SetActive(false);
 		}
-		mapButton = Button("Map_btn", hangar.transform);
-		mapButton.AddComponent<ShowWindow>().elementToShow = map.gameObject;
-		mapButton.GetComponent<ShowWindow>().show = true;
+		mapButton = Shows(Button("Map_btn", hangar.transform), map.gameObject);
 		startButton = map.startMission.gameObject;
 
 		LoadingScreen loading = NewWindow<LoadingScreen>("LoadingScreen", r, false);
@@ -492,10 +501,10 @@ public static class Program
 	/// <summary>
 	/// The menu level: the hangar with the map, and a session in the main-menu state.
 	/// </summary>
-	public static void BuildMenu ()
+	static void BuildMenu ()
 	{
 		BuildPersistent();
-		SessionManager session = Make("SessionManager", null).AddComponent<SessionManager>();
+		SessionManager session = Add<SessionManager>("SessionManager", null);
 		session.startingState = SessionManager.GameState.Game_MainMenu;
 	}
 
@@ -504,13 +513,13 @@ public static class Program
 	/// with two waves of drones that come over the horizon toward the generator, straight into the
 	/// line of fire of the player's ship at the top of the planet.
 	/// </summary>
-	public static void BuildMission ()
+	static void BuildMission ()
 	{
 		BuildPersistent();
-		Make("Rules", null).AddComponent<Rules>();
-		Make("ParticlePool", null).AddComponent<ParticlePool>();
+		Add<Rules>("Rules", null);
+		Add<ParticlePool>("ParticlePool", null);
 
-		planet = Make("Planet", null).AddComponent<Planet>();
+		planet = Add<Planet>("Planet", null);
 		planet.gameObject.AddComponent<SphereCollider>().radius = 10;
 		planet.GetComponent<SphereCollider>().enabled = false;
 		planet.shieldGenerator = Make("ShieldGenerator", null, new Vector3(0, 9.659f, -2.588f)).AddComponent<DestroyableObject>();
@@ -539,7 +548,7 @@ public static class Program
 		ai.shipHullHolder = Make("HullHolder", drone.transform);
 		Gun("Cannon", ai.shipHullHolder.transform, Shot("EnemyShot", 5, 1), 1.5f, 0.15f);
 
-		waveManager = Make("WaveManager", null).AddComponent<WaveManager>();
+		waveManager = Add<WaveManager>("WaveManager", null);
 		waveManager.spawnPoints = new Transform[] {
 			Make("Spawn0", null, new Vector3(0, 6, 10.4f)).transform,
 			Make("Spawn1", null, new Vector3(0, 2.1f, 11.8f)).transform };
@@ -554,7 +563,7 @@ public static class Program
 		waveManager.winLoseConfig.objectToDefend.Add(planet.shieldGenerator);
 		waveManager.winLoseConfig.objectToDefend.Add(planet.colony);
 
-		SessionManager session = Make("SessionManager", null).AddComponent<SessionManager>();
+		SessionManager session = Add<SessionManager>("SessionManager", null);
 		session.startingState = SessionManager.GameState.PreWarmUp;
 		session.currentSessionPlanet = planet;
 		session.waveManager = waveManager;

@@ -23,21 +23,11 @@ public class AI : Ship
 	protected float currentSpeed;
 
 	private STATE states = STATE.MOVE;
-	private Decoy decoy;
 	private bool isLanded;
 	private bool isApproached;
 	private bool isLookDirSet;
 
-	public Decoy Decoy
-	{
-		get { return decoy; }
-		set { decoy = value; }
-	}
-
-	protected override void OnAwake ()
-	{
-		base.OnAwake();
-	}
+	public Decoy Decoy { get; set; }
 
 	protected override void OnStart ()
 	{
@@ -91,8 +81,8 @@ public class AI : Ship
 	/// </summary>
 	protected DestroyableObject GetTarget ()
 	{
-		if (decoy != null && decoy.gameObject.activeSelf)
-			return decoy;
+		if (Decoy != null && Decoy.gameObject.activeSelf)
+			return Decoy;
 		Planet planet = SessionManager.Instance.CurrentPlanet;
 		if (planet.shieldGenerator != null && planet.shieldGenerator.gameObject.activeSelf)
 			return planet.shieldGenerator;

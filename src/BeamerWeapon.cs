@@ -14,8 +14,6 @@ public class BeamerWeapon : WeaponBase
 	public void SetTarget (DestroyableObject target)
 	{
 		beamTarget = target;
-		m_Target = target != null ? target.gameObject : null;
-		m_TargetStats = target != null ? target.GetStats() : null;
 	}
 
 	public void Shoot (bool on)

@@ -43,14 +43,10 @@ public class BonusBoxManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Takes a money box back; a box already back in the pool is left alone.
+	/// Takes a money box back into the pool.
 	/// </summary>
 	public void PushMoneyPack (MoneyBonusBox box)
 	{
-		if (!box.CachedGameObject.activeSelf)
-			return;
 		box.CachedGameObject.SetActive(false);
-		if (!pool.Contains(box))
-			pool.Add(box);
 	}
 }

@@ -8,35 +8,21 @@ public class Buildable : MonoBehaviour {
 
 	public enum STATE { PLACING_IN, ACTIVATED }
 
-	private STATE currentState = STATE.PLACING_IN;
 	private int fingerID = -1;
 	private Transform _cachedTransform;
 	private GameObject _cachedGameObject;
 
-	public STATE CurrentState { get { return currentState; } }
+	public STATE CurrentState { get; private set; }
 
-	public Transform CachedTransform {
-		get {
-			if(_cachedTransform == null)
-				_cachedTransform = transform;
-			return _cachedTransform;
-		}
-	}
-
-	public GameObject CachedGameObject {
-		get {
-			if(_cachedGameObject == null)
-				_cachedGameObject = gameObject;
-			return _cachedGameObject;
-		}
-	}
+	public Transform CachedTransform { get { if (_cachedTransform == null) _cachedTransform = transform; return _cachedTransform; } }
+	public GameObject CachedGameObject { get { if (_cachedGameObject == null) _cachedGameObject = gameObject; return _cachedGameObject; } }
 
 	public void SetFingerID(int id){
 		fingerID = id;
 	}
 
 	public void SetState(STATE s){
-		currentState = s;
+		CurrentState = s;
 
 		if(s == STATE.ACTIVATED)
 			OnActivated();
@@ -68,8 +54,8 @@ public class Buildable : MonoBehaviour {
 	/// While placing, the touch with this finger id moves it across the plane at the ship's distance
 	/// from the camera.
 	/// </summary>
-	void Update () {
-		if(currentState != STATE.PLACING_IN || UICamera.currentTouch == null || UICamera.currentTouchID != fingerID)
+	void Update(){
+		if(CurrentState != STATE.PLACING_IN || UICamera.currentTouch == null || UICamera.currentTouchID != fingerID)
 			return;
 
 		SessionManager session = SessionManager.Instance;

@@ -12,8 +12,6 @@ public class Inventory
 	public enum ITEM_TYPE
 	{
 		HULL = 0,
-		WEAPON,
-		SHIELD,
 		BUILDABLE_DEFENCE
 	}
 	
@@ -139,7 +137,8 @@ public class Inventory
 			return;
 		}
 		
-		List<InventoryItem> held = inventoryItems;
+		Inventory held = new Inventory();
+		held.inventoryItems = inventoryItems;
 		inventoryItems = new List<InventoryItem>();
 		foreach ( string entry in data.Split( new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries ) )
 		{
@@ -156,17 +155,12 @@ public class Inventory
 		}
 	}
 	
-	static GameObject FindPrefab( List<InventoryItem> held, ITEM_TYPE type, string itemName )
+	static GameObject FindPrefab( Inventory held, ITEM_TYPE type, string itemName )
 	{
-		foreach ( InventoryItem category in held )
+		InventoryItem.InventoryInfo info = held.GetItem( type, itemName );
+		if ( info != null )
 		{
-			foreach ( InventoryItem.InventoryInfo info in category.items )
-			{
-				if ( category.itemType == type && info.item != null && info.item.name == itemName )
-				{
-					return info.item;
-				}
-			}
+			return info.item;
 		}
 		
 		ShopManager shop = SingletonMonoBehaviour<ShopManager>.singleton;

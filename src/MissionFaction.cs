@@ -3,6 +3,5 @@
 /// </summary>
 public enum MissionFaction
 {
-	HUMANS,
-	ALIENS
+	HUMANS
 }

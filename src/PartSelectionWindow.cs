@@ -94,9 +94,15 @@ public class PartSelectionWindow : MonoBehaviour
 		ShopManager.ShopList.ShopItem.Item shopItem = SingletonMonoBehaviour<ShopManager>.singleton.GetItemFromGategory( CurrentFaction, partCategory, partButton.name );
 		Inventory.InventoryItem.InventoryInfo info = SessionManager.Instance.PlayerShip.GetInventory().GetItem( partCategory, partButton.name );
 		
+		UpdatePriceAndLevel( shopItem, info );
+		UpdateBuyButton( info != null );
+	}
+	
+	// the cost of the next level (the last once at the top) and the level owned
+	void UpdatePriceAndLevel( ShopManager.ShopList.ShopItem.Item shopItem, Inventory.InventoryItem.InventoryInfo info )
+	{
 		UpdatePartCostLabel( shopItem.prizesPerUpgrade[info != null ? Mathf.Min( info.currentLevel + 1, shopItem.prizesPerUpgrade.Length - 1 ) : 0] );
 		UpdateDescLabels( shopItem.item.name, shopItem.desc, info != null ? info.currentLevel.ToString() : "1" );
-		UpdateBuyButton( info != null );
 	}
 	
 	/// <summary>
@@ -143,8 +149,7 @@ public class PartSelectionWindow : MonoBehaviour
 				upgradeInfo.currentLevel = info.currentLevel;
 			}
 			
-			UpdatePartCostLabel( shopItem.prizesPerUpgrade[Mathf.Min( info.currentLevel + 1, shopItem.prizesPerUpgrade.Length - 1 )] );
-			UpdateDescLabels( shopItem.item.name, shopItem.desc, info.currentLevel.ToString() );
+			UpdatePriceAndLevel( shopItem, info );
 			StartCoroutine( UpdateInfoLabels( upgradeInfo, info.currentLevel, true ) );
 			UpgradeWasSuccesfull( price );
 		}

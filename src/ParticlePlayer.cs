@@ -12,25 +12,8 @@ public class ParticlePlayer : MonoBehaviour
 	private Transform _cachedTransform;
 	private GameObject _cachedGameObject;
 
-	public Transform CachedTransform
-	{
-		get
-		{
-			if (_cachedTransform == null)
-				_cachedTransform = transform;
-			return _cachedTransform;
-		}
-	}
-
-	public GameObject CachedGameObject
-	{
-		get
-		{
-			if (_cachedGameObject == null)
-				_cachedGameObject = gameObject;
-			return _cachedGameObject;
-		}
-	}
+	public Transform CachedTransform { get { if (_cachedTransform == null) _cachedTransform = transform; return _cachedTransform; } }
+	public GameObject CachedGameObject { get { if (_cachedGameObject == null) _cachedGameObject = gameObject; return _cachedGameObject; } }
 
 	void OnEnable ()
 	{

@@ -18,10 +18,6 @@ public class SingletonMonoBehaviour<T> : MonoBehaviour where T : MonoBehaviour
 			}
 			return m_singleton;
 		}
-		protected set
-		{
-			m_singleton = value;
-		}
 	}
 
 	/// <summary>

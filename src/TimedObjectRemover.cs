@@ -1,18 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Destroys its object after timeToLive seconds.
+/// A timed object remover; SessionManager declares one and never uses it.
 /// </summary>
 public class TimedObjectRemover : MonoBehaviour
 {
-	public float timeToLive = 1f;
-
-	void Update ()
-	{
-		timeToLive -= Time.deltaTime;
-		if (timeToLive <= 0f)
-		{
-			Destroy (gameObject);
-		}
-	}
 }

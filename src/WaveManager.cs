@@ -25,13 +25,7 @@ public class WaveManager : MonoBehaviour
 		public int maxEnemys;
 		public float spawnDelay = 1f;
 
-		private int currentKillCount;
-
-		public int CurrentKillCount
-		{
-			get { return currentKillCount; }
-			set { currentKillCount = value; }
-		}
+		public int CurrentKillCount { get; set; }
 	}
 
 	[System.Serializable]
@@ -56,10 +50,9 @@ public class WaveManager : MonoBehaviour
 	public float timeBetweenWaves = 3f;
 
 	private int currentWave = 0;
-	private int totalWaves = 0;
 	private bool isStopped = false;
 
-	public int TotalWaves { get { return totalWaves; } }
+	public int TotalWaves { get; private set; }
 
 	/// <summary>
 	/// The wave being fought, from 1; 0 before the first.
@@ -95,7 +88,7 @@ public class WaveManager : MonoBehaviour
 			Wave wave = waves[i];
 			wave.CurrentKillCount = 0;
 			currentWave = i + 1;
-			totalWaves++;
+			TotalWaves++;
 			HUD hud = FindObjectOfType(typeof(HUD)) as HUD;
 			if (hud != null)
 				hud.ShowNextWaveAnimation(currentWave);

@@ -13,9 +13,7 @@ public class WeaponBase : MonoBehaviour
 		BREWSTER,
 		REPEATER,
 		SCATTERGUN,
-		RAILGUN,
-		BAZOOKA,
-		TESLA,
+		RAILGUN
 	}
 
 	public TYPE weaponType = TYPE.NONE;

@@ -15,12 +15,7 @@ namespace GoogleFu
 			KaBoom, SpaceDust, WhatEnemy, PGSupporter, SecondBoss, ThirdBoss
 		}
 
-		private static AchievementID instance = new AchievementID ();
-
-		public static AchievementID Instance
-		{
-			get { return instance; }
-		}
+		public static readonly AchievementID Instance = new AchievementID ();
 
 		public List<AchievementIDRow> Rows = new List<AchievementIDRow> ();
 

@@ -7,23 +7,14 @@ namespace GoogleFu
 	/// </summary>
 	public sealed class EnemyWeaponStats
 	{
-		private static EnemyWeaponStats instance = new EnemyWeaponStats ();
+		public static readonly EnemyWeaponStats Instance = new EnemyWeaponStats ();
 
-		public static EnemyWeaponStats Instance
-		{
-			get { return instance; }
-		}
-
-		public List<EnemyWeaponStatsRow> Rows = new List<EnemyWeaponStatsRow> ();
-		private List<string> rowNames = new List<string> ();
+		private Dictionary<string, EnemyWeaponStatsRow> rows = new Dictionary<string, EnemyWeaponStatsRow> ();
 
 		private EnemyWeaponStats ()
 		{
 			for (int level = 0; level <= 3; ++level)
-			{
-				rowNames.Add ("TowerBoss_Laser_Level" + level);
-				Rows.Add (new EnemyWeaponStatsRow (10f + 5f * level));
-			}
+				rows["TowerBoss_Laser_Level" + level] = new EnemyWeaponStatsRow (10f + 5f * level);
 		}
 
 		/// <summary>
@@ -31,8 +22,9 @@ namespace GoogleFu
 		/// </summary>
 		public EnemyWeaponStatsRow GetRow (string rowName)
 		{
-			int index = rowNames.IndexOf (rowName);
-			return index < 0 ? null : Rows[index];
+			EnemyWeaponStatsRow row;
+			rows.TryGetValue (rowName, out row);
+			return row;
 		}
 	}
 }

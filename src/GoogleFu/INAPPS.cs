@@ -18,12 +18,7 @@ namespace GoogleFu
 			OPEN_ALL_MISSIONS, WORLD_IS_YOURS, RANDOM_SPECIAL, START_WITH_RANDOM_BOOST, DOUBLE_MULTIPLIER, DOUBLE_MONEY
 		}
 
-		private static INAPPS instance = new INAPPS ();
-
-		public static INAPPS Instance
-		{
-			get { return instance; }
-		}
+		public static readonly INAPPS Instance = new INAPPS ();
 
 		public List<INAPPSRow> Rows = new List<INAPPSRow> ();
 

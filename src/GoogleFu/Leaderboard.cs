@@ -7,28 +7,14 @@ namespace GoogleFu
 	/// </summary>
 	public sealed class Leaderboard
 	{
-		private static Leaderboard instance = new Leaderboard ();
+		public static readonly Leaderboard Instance = new Leaderboard ();
 
-		public static Leaderboard Instance
-		{
-			get { return instance; }
-		}
-
-		public List<LeaderboardRow> Rows = new List<LeaderboardRow> ();
-		private List<string> rowNames = new List<string> ();
+		private Dictionary<string, LeaderboardRow> rows = new Dictionary<string, LeaderboardRow> ();
 
 		private Leaderboard ()
 		{
-			for (int i = 1; i <= 5; ++i)
-				Add ("Mission" + i, Configuration.LEADERBOARDID.PG_CAMPAIGN + i);
-			for (int i = 1; i <= 2; ++i)
-				Add ("Bonus" + i, Configuration.LEADERBOARDID.PG_BONUS + i);
-		}
-
-		private void Add (string name, string appleID)
-		{
-			rowNames.Add (name);
-			Rows.Add (new LeaderboardRow (appleID, "leaderboard_" + name.ToLower ()));
+			foreach (string name in new string[] { "Mission1", "Mission2", "Mission3", "Mission4", "Mission5", "Bonus1", "Bonus2" })
+				rows[name] = new LeaderboardRow ("leaderboard_" + name.ToLower ());
 		}
 
 		/// <summary>
@@ -36,8 +22,9 @@ namespace GoogleFu
 		/// </summary>
 		public LeaderboardRow GetRow (string rowName)
 		{
-			int index = rowNames.IndexOf (rowName);
-			return index < 0 ? null : Rows[index];
+			LeaderboardRow row;
+			rows.TryGetValue (rowName, out row);
+			return row;
 		}
 	}
 }

@@ -31,7 +31,7 @@ public static class Everyplay
 
 	public static void LoadThumbnailFromFilePath(string path, Action<Texture2D> success, Action<string> error)
 	{
-		if (path != null && thumbnails.Contains(path))
+		if (thumbnails.Contains(path))
 			success(new Texture2D(1, 1));
 		else
 			error("No thumbnail at " + path);

@@ -7,8 +7,6 @@ namespace GoogleMobileAds.Api
 {
 	public enum AdPosition
 	{
-		Top,
-		Bottom,
 	}
 
 	public class AdSize
@@ -30,14 +28,12 @@ namespace GoogleMobileAds.Api
 	{
 		public static readonly List<Ad> All = new List<Ad>();
 		public event EventHandler<EventArgs> AdLoaded;
-		public string AdUnitId { get; private set; }
 		public bool IsLoaded { get; private set; }
 		public bool IsShown { get; private set; }
 		public bool IsDestroyed { get; private set; }
 
-		protected Ad(string adUnitId)
+		protected Ad()
 		{
-			AdUnitId = adUnitId;
 			All.Add(this);
 		}
 
@@ -53,18 +49,11 @@ namespace GoogleMobileAds.Api
 
 	public class BannerView : Ad
 	{
-		public AdSize Size { get; private set; }
-		public AdPosition Position { get; private set; }
-
-		public BannerView(string adUnitId, AdSize size, AdPosition position) : base(adUnitId)
-		{
-			Size = size;
-			Position = position;
-		}
+		public BannerView(string adUnitId, AdSize size, AdPosition position) { }
 	}
 
 	public class InterstitialAd : Ad
 	{
-		public InterstitialAd(string adUnitId) : base(adUnitId) { }
+		public InterstitialAd(string adUnitId) { }
 	}
 }

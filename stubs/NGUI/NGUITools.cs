@@ -11,7 +11,6 @@ public static class NGUITools
 
 	public static void Destroy(Object obj)
 	{
-		if (obj != null)
-			Object.Destroy(obj);
+		Object.Destroy(obj);
 	}
 }

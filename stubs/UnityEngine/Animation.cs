@@ -7,7 +7,6 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		internal readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-		internal readonly List<string> triggers = new List<string>();
 		internal float stateTime;      // seconds in the current state; a state lasts one second
 
 		void Set (string name, object value)
@@ -26,7 +25,6 @@ namespace UnityEngine
 
 		public void SetTrigger (string name)
 		{
-			triggers.Add(name);
 			stateTime = 0;
 		}
 
@@ -89,12 +87,7 @@ namespace UnityEngine
 			}
 		}
 
-		public bool Play ()
-		{
-			return Play("");
-		}
-
-		public bool Play (string animation)
+		public bool Play (string animation = "")
 		{
 			if (!gameObject.ActiveInHierarchy)
 				return false;
@@ -136,7 +129,7 @@ namespace UnityEngine
 
 		public float time { get; set; }
 
-		public float length { get; internal set; } = 1;
+		public float length { get; } = 1;
 	}
 
 	// Plays until stopped: no clip ends.

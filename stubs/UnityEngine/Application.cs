@@ -7,7 +7,6 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
 		ReachableViaLocalAreaNetwork
 	}
 
@@ -67,7 +66,7 @@ namespace UnityEngine
 	{
 		internal static bool inFixedUpdate;
 
-		public static float deltaTime { get { return inFixedUpdate ? Host.FixedStep : (float)(Host.RealDeltaTime * timeScale); } }
+		public static float deltaTime { get { return inFixedUpdate ? Host.FixedStep : Host.RealDeltaTime * timeScale; } }
 
 		public static float time { get { return (float)(inFixedUpdate ? Host.fixedTime : Host.time); } }
 

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.Component and Behaviour).
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -23,19 +22,9 @@ namespace UnityEngine
 			return owner.GetComponentInChildren<T>();
 		}
 
-		public T[] GetComponentsInChildren<T> () where T : Component
-		{
-			return owner.GetComponentsInChildren<T>(false);
-		}
-
-		public T[] GetComponentsInChildren<T> (bool includeInactive) where T : Component
+		public T[] GetComponentsInChildren<T> (bool includeInactive = false) where T : Component
 		{
 			return owner.GetComponentsInChildren<T>(includeInactive);
-		}
-
-		public void SendMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			owner.SendMessage(methodName, value, options);
 		}
 
 		public void BroadcastMessage (string methodName)

@@ -10,7 +10,8 @@ namespace UnityEngine
 {
 	public static class Host
 	{
-		internal const float FixedStep = 0.02f;
+		// The fixed step, and the unscaled time of one frame.
+		internal const float FixedStep = 0.02f, RealDeltaTime = 1f / 60;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<Object> pendingDestroys = new List<Object>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -20,9 +21,6 @@ namespace UnityEngine
 		internal static int frame, pendingLevel = -1, suspend;
 		internal static double time, fixedTime;
 		internal static bool inEndOfFrame;
-
-		// Unscaled time of one frame.
-		public static float RealDeltaTime { get { return 1f / 60; } }
 
 		// One frame: real time +1/60 s; Start for scripts woken since the last frame; FixedUpdate steps of 0.02 s of
 		// scaled time, each followed by the trigger check; Start again (scripts woken meanwhile), Update, coroutines,
@@ -88,9 +86,7 @@ namespace UnityEngine
 		public static GameObject Prefab (string name)
 		{
 			if (!s_PrefabHolder)
-			{
 				s_PrefabHolder = new GameObject("Prefabs") { activeSelfValue = false, keepOnLoad = true };
-			}
 			var go = new GameObject(name);
 			go.transform.SetParentRaw(s_PrefabHolder.transform);
 			return go;

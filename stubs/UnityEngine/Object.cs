@@ -190,15 +190,10 @@ namespace UnityEngine
 						return false;
 					items.Add(c);
 				}
-				IList list = type.IsArray ? (IList)Array.CreateInstance(element, items.Count) : (IList)Activator.CreateInstance(type);
+				Array array = Array.CreateInstance(element, items.Count);
 				for (int i = 0; i < items.Count; i++)
-				{
-					if (type.IsArray)
-						list[i] = items[i];
-					else
-						list.Add(items[i]);
-				}
-				copy = list;
+					array.SetValue(items[i], i);
+				copy = type.IsArray ? array : Activator.CreateInstance(type, new object[] { array });
 				return true;
 			}
 			if (!type.IsClass || type.IsGenericType || typeof(Delegate).IsAssignableFrom(type)

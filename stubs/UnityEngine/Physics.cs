@@ -79,13 +79,11 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 size = Vector3.one;
-		[SerializeField]
-		internal Vector3 center;
 
 		internal override void Shape (out Vector3 centre, out Vector3 half, out float radius)
 		{
 			Vector3 s = transform.LossyScale;
-			centre = transform.TransformPoint(center);
+			centre = transform.position;
 			half = new Vector3(Math.Abs(size.x * s.x) / 2, Math.Abs(size.y * s.y) / 2, Math.Abs(size.z * s.z) / 2);
 			radius = -1;
 		}
@@ -102,14 +100,12 @@ namespace UnityEngine
 
 	public enum RigidbodyConstraints
 	{
-		None = 0,
 		FreezeAll = 126
 	}
 
 	public enum RigidbodyInterpolation
 	{
-		None,
-		Interpolate
+		Interpolate = 1
 	}
 
 	public enum CollisionDetectionMode

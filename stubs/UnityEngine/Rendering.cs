@@ -78,7 +78,6 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		bool m_Playing;
-		internal float simulated;
 
 		public bool enableEmission = true;
 
@@ -93,10 +92,6 @@ namespace UnityEngine
 
 		public void Simulate (float t, bool withChildren)
 		{
-			simulated = t;
-			if (withChildren)
-				foreach (ParticleSystem child in GetComponentsInChildren<ParticleSystem>(true))
-					child.simulated = t;
 		}
 	}
 
@@ -116,22 +111,16 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		internal readonly int width, height;
-
 		public Texture2D (int width, int height)
 		{
-			this.width = width;
-			this.height = height;
 		}
 	}
 
-	// A plain orthographic camera looking along its forward axis; the screen is Screen.width x Screen.height pixels.
+	// A plain orthographic camera (size 5: ten units high) looking along its forward axis; the screen is Screen.width x
+	// Screen.height pixels.
 	public class Camera : Behaviour
 	{
-		[SerializeField]
-		internal float orthographicSize = 5;
-
-		float UnitsPerPixel { get { return 2 * orthographicSize / Screen.height; } }
+		float UnitsPerPixel { get { return 10f / Screen.height; } }
 
 		public Vector3 ScreenToWorldPoint (Vector3 position)
 		{

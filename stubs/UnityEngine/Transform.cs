@@ -77,11 +77,6 @@ namespace UnityEngine
 			return children[index];
 		}
 
-		public Vector3 TransformDirection (Vector3 direction)
-		{
-			return rotation.Rotate(direction);
-		}
-
 		internal Vector3 TransformPoint (Vector3 p)
 		{
 			Vector3 local = m_LocalPosition + m_LocalRotation.Rotate(Vector3.Scale(m_LocalScale, p));
