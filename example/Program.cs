@@ -344,7 +344,7 @@ public static class Program
 		return go;
 	}
 
-	static UpgradeInfo.Upgrade Health (float value)
+	public static UpgradeInfo.Upgrade Health (float value)
 	{
 		UpgradeInfo.Upgrade u = new UpgradeInfo.Upgrade();
 		u.values = new UpgradeInfo.Upgrade.UpgradeValue[] { new UpgradeInfo.Upgrade.UpgradeValue() };

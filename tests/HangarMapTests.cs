@@ -159,22 +159,13 @@ public class HangarMapTests
 		Assert.False (ProgressManager.singleton.SelectMissionSet (ProgressManager.MissionType.CAMPAIGN)[1].isLocked);
 	}
 
-	static UpgradeInfo.Upgrade Upgrade (float health)
-	{
-		UpgradeInfo.Upgrade upgrade = new UpgradeInfo.Upgrade ();
-		upgrade.values = new UpgradeInfo.Upgrade.UpgradeValue[] { new UpgradeInfo.Upgrade.UpgradeValue () };
-		upgrade.values[0].valueName = "Health";
-		upgrade.values[0].upgradeValue = health;
-		return upgrade;
-	}
-
 	[Fact]
 	public void HullShopPreviewsBuysUpgradesAndCancels ()
 	{
 		LoadMenu ();
 		PlayerShip ship = SessionManager.Instance.PlayerShip;
 		UpgradeInfo shield = ship.GetComponent<UpgradeInfo> ();
-		shield.upgrades = new UpgradeInfo.Upgrade[] { Upgrade (30), Upgrade (60) };
+		shield.upgrades = new UpgradeInfo.Upgrade[] { Program.Health (30), Program.Health (60) };
 		shield.currentLevel = 1;
 
 		GameObject window = new GameObject ("HullSelection");
