@@ -71,7 +71,10 @@ public class AI : Ship
 		}
 
 		if ((states & STATE.MOVE) != 0 && m_stats.health > 0)
+		{
 			OnMove();
+			CheckApproach();
+		}
 
 		base.FixedUpdate();
 	}
@@ -93,11 +96,12 @@ public class AI : Ship
 
 	/// <summary>
 	/// Called every physics step in the MOVE state: steers toward the target unless a look direction
-	/// was set this step, and stops close to it.
+	/// was set this step. The bosses ease their own speed; only a plain enemy's is eased here.
 	/// </summary>
 	protected virtual void OnMove ()
 	{
-		currentSpeed = Mathf.Lerp(currentSpeed, m_stats.speed, Time.deltaTime * 2f);
+		if (GetType() == typeof(AI))
+			currentSpeed = Mathf.Lerp(currentSpeed, m_stats.speed, Time.deltaTime * 2f);
 		DestroyableObject target = GetTarget();
 		if (target == null)
 			return;
@@ -106,6 +110,16 @@ public class AI : Ship
 		if (!isLookDirSet)
 			SetMoveDir(new Vector3(Vector3.Dot(direction, _cachedTransform.right), -Vector3.Dot(direction, _cachedTransform.forward), 0));
 		isLookDirSet = false;
+	}
+
+	/// <summary>
+	/// Run after every AI's OnMove, overridden or not: close to the target it stops (OnApproach once).
+	/// </summary>
+	void CheckApproach ()
+	{
+		DestroyableObject target = GetTarget();
+		if (target == null)
+			return;
 
 		Planet planet = SessionManager.Instance.CurrentPlanet;
 		float distance = MathTools.DistanceOnSphere(planet.GetDirectionFromCenter(_cachedTransform.position),

@@ -109,7 +109,11 @@ public class GrenadeProjectile : ProjectileBase
 			}
 			else
 			{
+				int count = targetCollector.collectedList.Count;
 				targetCollector.collectedList[0].CheckCollision(CachedGameObject, defaultDamage, targetCollector.collectedList[0].GetStats().isImmortal);
+				// A destroyed object has already left the collector; only a survivor is taken off here.
+				if (targetCollector.collectedList.Count == count)
+					targetCollector.collectedList.RemoveAt(0);
 				yield return null;
 			}
 		}

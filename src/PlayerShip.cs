@@ -26,11 +26,23 @@ public class PlayerShip : Ship
 	public Armor armor;
 	public GameObject[] buildables = new GameObject[3];
 	public SpecialWeapon specialWeapon;
-	public int nukeCount = 0;
+	/// <summary>
+	/// Saved at every change, so a fired or bought nuke is kept across launches.
+	/// </summary>
+	public int nukeCount
+	{
+		get { return m_nukeCount; }
+		set
+		{
+			m_nukeCount = value;
+			PlayerPrefs.SetInt(NUKECOUNTID, value);
+		}
+	}
 	public Camera mainCamera;
 	public float respawnTime = 3f;
 	public Inventory inventory = new Inventory();
 
+	private int m_nukeCount = 0;
 	private float respawnTimer = 0f;
 	private SessionManager joinedSession;
 
@@ -94,7 +106,7 @@ public class PlayerShip : Ship
 	/// </summary>
 	internal override bool CanShoot ()
 	{
-		return base.CanShoot() && SessionManager.Instance != null && SessionManager.Instance.CurrentSessionState == SessionManager.GameState.GameStarted;
+		return base.CanShoot() && enabled && SessionManager.Instance != null && SessionManager.Instance.CurrentSessionState == SessionManager.GameState.GameStarted;
 	}
 
 	/// <summary>

@@ -350,6 +350,7 @@ public class ProgressManager : SingletonMonoBehaviour<ProgressManager>
 		boughtMedals = 0;
 		selectedMission = null;
 		PlayerPrefs.SetInt( "IsMission5Passed", 0 );
+		PlayerPrefs.SetInt( "NukeCount", 0 );
 		PlayerPrefs.SetString( Inventory.SAVE_KEY, string.Empty );
 		InitMissionDatabase( false );
 		Save();

@@ -256,6 +256,7 @@ public class HangarMapTests
 
 		ProgressManager.singleton.AddToBank (ShopManager.CurrencyID.SPACE_BUCK, 300);
 		ProgressManager.singleton.Save ();
+		SessionManager.Instance.PlayerShip.nukeCount = 2;
 		GameObject oldProgress = ProgressManager.singleton.gameObject;
 		settings.resetProgress.SendMessage ("OnClick");
 		Host.Run (0.5f);
@@ -263,5 +264,6 @@ public class HangarMapTests
 		Assert.Equal (0, Application.loadedLevel);
 		Assert.Equal (0ul, ProgressManager.singleton.GetCurrency (ShopManager.CurrencyID.SPACE_BUCK).bank);
 		Assert.True (ProgressManager.singleton.SelectMissionSet (ProgressManager.MissionType.CAMPAIGN)[1].isLocked);
+		Assert.Equal (0, SessionManager.Instance.PlayerShip.nukeCount);
 	}
 }

@@ -137,7 +137,8 @@ public class PlayerActionsTests
 		StartMission();
 		GrenadeProjectile prefab = Shot<GrenadeProjectile>("Grenade", 50, 0);
 		prefab.targetCollector = Program.Collector(prefab.transform, 3);
-		AI drone = Drone(OnShield(-10, 0, 1.5f));
+		AI drone = Drone(OnShield(-6, 0, 9.5f)), tough = Drone(OnShield(-6, 1.5f, 9.5f));
+		tough.GetStats().health = 500;
 		Vector3 start = OnShield(-10, 0, 0) * 1.05f;
 		GrenadeProjectile grenade = Spawn(prefab, start);
 		Host.Run(0.3f);
@@ -146,17 +147,18 @@ public class PlayerActionsTests
 		Host.Run(2);
 		Assert.True(grenade == null);
 		Assert.False(drone.gameObject.activeSelf);
+		Assert.Equal(450, tough.GetStats().health);
 
 		Grenade fused = Host.Prefab("FusedGrenade").AddComponent<Grenade>();
 		fused.fuseTime = 1;
-		fused.explosionEffect = Host.Prefab("GrenadeBlast").AddComponent<ParticleSystem>();
+		fused.explosionEffect = Host.Prefab("FuseBlast").AddComponent<ParticleSystem>();
 		fused = Spawn(fused, OnShield(-10, 0, 0));
 		Host.Run(0.8f);
 		Assert.True(fused != null);
-		Assert.Equal(0, Live("GrenadeBlast(Clone)"));
+		Assert.Equal(0, Live("FuseBlast(Clone)"));
 		Host.Run(0.4f);
 		Assert.True(fused == null);
-		Assert.Equal(1, Live("GrenadeBlast(Clone)"));
+		Assert.Equal(1, Live("FuseBlast(Clone)"));
 	}
 
 	[Fact]
@@ -284,6 +286,7 @@ public class PlayerActionsTests
 		Assert.False(a.gameObject.activeSelf);
 		Assert.False(b.gameObject.activeSelf);
 		Assert.Equal(1, Ship.nukeCount);
+		Assert.Equal(1, PlayerPrefs.GetInt("NukeCount"));
 		Assert.Equal("1", nuke.amountLabel.text);
 		Program.Tap(nuke.gameObject);
 		Assert.Equal(1, Ship.nukeCount);
@@ -432,7 +435,9 @@ public class PlayerActionsTests
 		Assert.True(snake.animator.GetBool("Curl"));
 		Assert.False(snake.weapons[5].shootAutomatic);
 		Assert.Equal(0, Live("SnakeMissile(Clone)"));
+		Vector3 curled = snake.transform.position;
 		Host.Run(2.6f);
+		Near(curled, snake.transform.position);
 		Assert.Equal(3, Live("SnakeMissile(Clone)"));
 		Host.Run(1.5f);
 		Assert.False(snake.animator.GetBool("Curl"));
@@ -502,7 +507,14 @@ public class PlayerActionsTests
 		Assert.True(tower.pushEffect.isPlaying);
 		Assert.False(Ship.enabled);
 		Assert.NotNull(Ship.GetComponent<AIStunned>());
-		Host.Run(2);
+		foreach (GameObject shot in Host.objects.Where(o => o.name == "PlayerShot(Clone)").ToList())
+			Object.Destroy(shot);
+		for (int frame = 0; frame < 60; frame++)
+		{
+			Host.Frame();
+			Assert.Equal(0, Live("PlayerShot(Clone)"));
+		}
+		Host.Run(1);
 		Assert.True(Ship.enabled);
 
 		DestroyableObject generator = Program.planet.shieldGenerator;
@@ -510,6 +522,7 @@ public class PlayerActionsTests
 		Host.Run(3);
 		Assert.InRange(MathTools.DistanceOnSphere(Program.planet.GetDirectionFromCenter(generator.CachedTransform.position), Program.planet.GetDirectionFromCenter(tower.CachedTransform.position), 10), 0, 2);
 		Assert.True(beamer.beamRenderer.enabled);
+		Assert.True(SoundManager.singleton.IsMusicPlaying("BossFight"));
 		Assert.True(generator.GetStats().health < generator.GetStats().maxHealth);
 
 		Kill(tower);
