@@ -323,6 +323,7 @@ public static class Program
 		ship.inventory.AddItem(Inventory.ITEM_TYPE.BUILDABLE_DEFENCE, ship.buildables[0]).currentLevel = 1;
 		ship.mainCamera = Add<Camera>("Camera", go.transform);
 		ship.mainCamera.transform.localPosition = new Vector3(0, 20, 0);
+		ship.mainCamera.transform.localRotation = Quaternion.Euler(new Vector3(90, 0, 0));
 		return ship;
 	}
 
@@ -468,6 +469,7 @@ public static class Program
 		nukeButton.nukeStore = Make("NukeStore", nukeButton.transform);
 		nukeButton.nukeStore.SetActive(false);
 		nukeButton.exitNukeStore = Button("Exit_btn", nukeButton.nukeStore.transform);
+		nukeButton.exitNukeStore.AddComponent<ShowWindow>().elementToShow = nukeButton.nukeStore;
 		defenceButton = HudButton<BuildDefenceButton>("BuildDefence_btn", ht, 6);
 		defenceButton.countLabel = Label("Count", defenceButton.transform);
 		defenceButton.background = Add<UISprite>("Background", defenceButton.transform);

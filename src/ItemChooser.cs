@@ -20,7 +20,7 @@ public class ItemChooser : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// A plain setter: choosing an item does not notify PartSelectionWindow or raise an event.
+	/// Choosing another item shows it in the PartSelectionWindow, as a click on its button does.
 	/// </summary>
 	public GameObject CurrentSelectedItem
 	{
@@ -30,7 +30,12 @@ public class ItemChooser : MonoBehaviour {
 		}
 		set
 		{
+			bool changed = currentItemSelected != value;
 			currentItemSelected = value;
+			if ( changed && value != null && partSelectionWindow != null )
+			{
+				partSelectionWindow.ShowItem( value );
+			}
 		}	
 	}
 }

@@ -128,6 +128,7 @@ public class ProgressManager : SingletonMonoBehaviour<ProgressManager>
 			}
 		}
 		boughtMedals = PlayerPrefs.GetInt( "BoughtMedals" );
+		openAllMissions = PlayerPrefs.GetInt( "OpenAllMissions" ) == 1;
 		InitMissionDatabase( true );
 	}
 	
@@ -322,6 +323,7 @@ public class ProgressManager : SingletonMonoBehaviour<ProgressManager>
 			PlayerPrefs.SetString( currency.id.ToString(), currency.bank.ToString() );
 		}
 		PlayerPrefs.SetInt( "BoughtMedals", boughtMedals );
+		PlayerPrefs.SetInt( "OpenAllMissions", openAllMissions ? 1 : 0 );
 		
 		foreach ( MissionConfig config in missionConfigs )
 		{
@@ -339,7 +341,7 @@ public class ProgressManager : SingletonMonoBehaviour<ProgressManager>
 	}
 	
 	/// <summary>
-	/// Forgets every pass, medal, balance and the saved inventory.
+	/// Forgets every pass, medal, balance, the nukes, the opened missions and the saved inventory.
 	/// </summary>
 	public void ClearAllProgress()
 	{
@@ -348,6 +350,7 @@ public class ProgressManager : SingletonMonoBehaviour<ProgressManager>
 			currency.bank = 0;
 		}
 		boughtMedals = 0;
+		openAllMissions = false;
 		selectedMission = null;
 		PlayerPrefs.SetInt( "IsMission5Passed", 0 );
 		PlayerPrefs.SetInt( "NukeCount", 0 );

@@ -58,7 +58,7 @@ public class ShopManager : SingletonMonoBehaviour<ShopManager>
 	static readonly string[] shopTable = {
 		"HULL|Hull_Scout|A light hull that turns fast.|SPACE_BUCK|0|300|600|1200|2400",
 		"HULL|Hull_Raider|A balanced hull with room for heavier guns.|SPACE_BUCK|1500|500|1000|2000|4000",
-		"HULL|Hull_Bastion|A heavy hull that shrugs off hits.|SPACE_BUCK|4000|800|1600|3200|6400",
+		"HULL|Hull_Bastion|A heavy hull that shrugs off hits.|IGC|60|20|40|80|160",
 		"BUILDABLE_DEFENCE|Turret|A turret that guards the colony.|SPACE_BUCK|800|400|800|1600|3200",
 		"BUILDABLE_DEFENCE|Mine|A mine that blows up what comes near.|SPACE_BUCK|500|250|500|1000|2000"
 	};

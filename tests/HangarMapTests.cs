@@ -175,6 +175,7 @@ public class HangarMapTests
 		shop.itemSelection = Make ("Items", window.transform).AddComponent<ItemSelection> ();
 		shop.itemSelection.itemsGrid = Make ("Grid", shop.itemSelection.transform);
 		shop.itemSelection.itemChooserBox = Make ("Chooser", window.transform).AddComponent<ItemChooser> ();
+		shop.itemSelection.itemChooserBox.partSelectionWindow = shop;
 		shop.buttonTemplate = Host.Prefab ("PartButton").AddComponent<UIButton> ();
 		Make ("Icon", shop.buttonTemplate.transform).AddComponent<UISprite> ().atlas = new UIAtlas ();
 		shop.buyButton = Make ("Buy", window.transform).AddComponent<UIButton> ();
@@ -189,8 +190,10 @@ public class HangarMapTests
 		WeaponBase weapon = ship.mainWeapon;
 		GameObject oldHull = ship.partSlots.hullSlot.GetChild (0).gameObject;
 
-		// a shop hull slides in as a preview and takes the weapon; the bank is checked when buying
-		Child (grid, "Hull_Raider").SendMessage ("OnClick");
+		// next from the owned hull previews a shop hull: it slides in and takes the weapon; the bank is checked when buying
+		Child (grid, "Hull_Scout").SendMessage ("OnClick");
+		Host.Run (0.6f);
+		shop.itemSelection.SelectNextItem (null);
 		Assert.Equal ("BUY", shop.buyButtonLabel.text);
 		Assert.Equal ("1500", shop.costLabel.text);
 		Host.Run (1.2f);
@@ -223,6 +226,7 @@ public class HangarMapTests
 		// leaving the window mid-preview puts the owned hull and the weapon back
 		Host.Run (0.6f);
 		Child (grid, "Hull_Bastion").SendMessage ("OnClick");
+		Assert.Equal (ShopManager.CurrencyID.IGC, SingletonMonoBehaviour<ShopManager>.singleton.GetItemFromGategory (shop.faction, shop.partCategory, "Hull_Bastion").prizesPerUpgrade[0].id);
 		Host.Run (0.6f);
 		window.SetActive (false);
 		Host.Frame ();
@@ -252,6 +256,10 @@ public class HangarMapTests
 
 		OpenIAB.RecordPurchase (StoreManager.SKU (INAPPS.rowIds.OPEN_ALL_MISSIONS));
 		settings.redeemPurchaces.gameObject.SendMessage ("OnClick");
+		Assert.False (ProgressManager.singleton.SelectMissionSet (ProgressManager.MissionType.CAMPAIGN)[4].isLocked);
+		Object.Destroy (ProgressManager.singleton.gameObject);
+		Application.LoadLevel (0);
+		Host.Run (0.5f);
 		Assert.False (ProgressManager.singleton.SelectMissionSet (ProgressManager.MissionType.CAMPAIGN)[4].isLocked);
 
 		ProgressManager.singleton.AddToBank (ShopManager.CurrencyID.SPACE_BUCK, 300);

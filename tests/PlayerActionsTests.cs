@@ -301,6 +301,7 @@ public class PlayerActionsTests
 		Assert.Equal(0, Time.timeScale);
 		Program.Tap(nuke.exitNukeStore);
 		Assert.Equal(1, Time.timeScale);
+		Assert.False(nuke.nukeStore.activeSelf);
 	}
 
 	[Fact]
@@ -380,7 +381,7 @@ public class PlayerActionsTests
 		StartMission();
 		SpecialWeapon push = Ship.specialWeapon = Host.Prefab("Push").AddComponent<SpecialWeapon>();
 		push.pushForce = 3;
-		push.targetCollector = Program.Collector(push.transform, 30);
+		push.targetCollector = Program.Collector(push.transform, 5);
 		AI drone = Drone(OnShield(-3, 9, 0), false);
 		Host.Run(1.5f);
 		Program.Drag(Program.specialButton.gameObject, 480, 320);
