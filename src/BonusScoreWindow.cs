@@ -92,6 +92,7 @@ public class BonusScoreWindow : MonoBehaviour {
 		// Life bonus is lifeBonusScore times lives left, e.g. 500 X 3 shows a total of 1500.
 		lifeBonus.valueLabel.text = Rules.Instance.lifeBonusScore.ToString() + " X " + sessionManager.PlayerShip.GetStats().Lifes;
 		lifeBonus.totalValueLabel.text = (sessionManager.PlayerShip.GetStats().Lifes * Rules.Instance.lifeBonusScore).ToString();
+		sessionManager.AddScoreNoMultipliers((ulong)(sessionManager.PlayerShip.GetStats().Lifes * Rules.Instance.lifeBonusScore));
 
 		for(int i = 0; i < defenceBonus.Length; i++){
 			defenceBonus[i].bonusObject.SetActive(false);
@@ -110,6 +111,7 @@ public class BonusScoreWindow : MonoBehaviour {
 				defenceBonus[i].titleLabel.text = "Defence Bonus";
 				defenceBonus[i].valueLabel.text = Rules.Instance.defendableBonusScore.ToString() + " X " + ((defenceBase[i].GetStats().health / defenceBase[i].GetStats().GetMaxHealth()) * 100.0f).ToString("0.0");
 				defenceBonus[i].totalValueLabel.text = deffenceObjectScore.ToString();
+				sessionManager.AddScoreNoMultipliers(deffenceObjectScore);
 			}
 		}
 	}

@@ -121,17 +121,20 @@ public class HUD : WindowBehaviour
 				
 				firstObjectiveIcon.spriteName = GetStarIcon(selectedMission.stars[0].starType);
 				firstObjectiveIconBG.spriteName = firstObjectiveIcon.spriteName;
+				firstObjectiveIcon.fillAmount = 1;
 			}
 			
 			if (secondObjectiveIcon != null && secondObjectiveIconBG != null)
 			{
 				secondObjectiveIcon.spriteName = GetStarIcon(selectedMission.stars[1].starType);
 				secondObjectiveIconBG.spriteName = secondObjectiveIcon.spriteName;
+				secondObjectiveIcon.fillAmount = 1;
 			}
 			if (thirdObjectiveIcon != null && thirdObjectiveIconBG != null)
 			{
 				thirdObjectiveIcon.spriteName = GetStarIcon(selectedMission.stars[2].starType);
 				thirdObjectiveIconBG.spriteName = thirdObjectiveIcon.spriteName;
+				thirdObjectiveIcon.fillAmount = 1;
 			}
 
 			// Only these star types have a numeric target; the other types keep an objective of

@@ -41,8 +41,8 @@ public class LoadingScreen : WindowBehaviour
 		{
 			isTweenFinished = false;
 			tweenPosition.Play(false);
-			SessionManager.Instance.CurrentSessionState = SessionManager.GameState.WarmUp;
 			NGUIManager.singleton.ShowWindow("HUD",true);
+			SessionManager.Instance.CurrentSessionState = SessionManager.GameState.WarmUp;
 			// Hide runs on tween finish and removes itself, so the delegate is attached once per
 			// slide-out.
 			tweenPosition.AddOnFinished(tweenDelegate);

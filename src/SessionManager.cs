@@ -521,6 +521,7 @@ public class SessionManager : MonoBehaviour
         if (CurrentSessionState == GameState.GameEnd_Win)
         {
             gameEndState = CurrentSessionState;
+            CheckStars();
             if (victoryElements && !waveManager.infiniteMode.enabled){
                 victoryElements.SetActive(true);
             }
@@ -556,7 +557,6 @@ public class SessionManager : MonoBehaviour
 
             }
                     SingletonMonoBehaviour<NGUIManager>.singleton.ShowWindow("HUD", false);
-                    CheckStars();
                     SingletonMonoBehaviour<NGUIManager>.singleton.ShowWindow("MissionEndScreen", true);
 
         }else{

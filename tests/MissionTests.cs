@@ -46,7 +46,9 @@ public class MissionTests
 	[Fact]
 	public void Job1_MissionIsWonWhenAllWavesAreCleared ()
 	{
-		StartMission();
+		StartMission(false);
+		Assert.True(Program.hud.missionBeginText.numberAnimation.animation.isPlaying);
+		Host.Run(3.5f);
 		Assert.Equal(SessionManager.GameState.GameStarted, Session.CurrentSessionState);
 		for (int i = 0; i < 60 && !Program.Window("MissionEndScreen").activeSelf; i++)
 			Host.Run(1);
@@ -178,6 +180,8 @@ public class MissionTests
 		button.gameObject.SendMessage("OnPress", false);
 
 		Session.CurrentSessionState = SessionManager.GameState.GameEnd_Win;
+		Host.Frame();
+		Assert.True(stars[0].isPassed);
 		Host.Run(11);
 		Assert.True(Program.Window("MissionEndScreen").activeSelf);
 		bool[] expected = { true, false, true, true, false, true, false, true, false };
@@ -205,6 +209,13 @@ public class MissionTests
 		Assert.Equal(0.5f, Program.hud.firstObjectiveIcon.fillAmount, 3);
 		Assert.Equal(0.5f, Program.hud.secondObjectiveIcon.fillAmount, 3);
 		Assert.Equal(0f, Program.hud.thirdObjectiveIcon.fillAmount);
+
+		// the next mission's objectives start full
+		ProgressManager.singleton.selectedMission.stars[2] = Star(ProgressManager.StarType.NO_TOWERS, "");
+		NGUIManager.singleton.ShowWindow("HUD", false);
+		NGUIManager.singleton.ShowWindow("HUD", true);
+		Host.Frame();
+		Assert.Equal(1f, Program.hud.thirdObjectiveIcon.fillAmount);
 	}
 
 	[Fact]
@@ -380,8 +391,10 @@ public class MissionTests
 		Program.planet.shieldGenerator.CheckCollision(null, 80, false);
 		Kill(Ship);
 		Host.Run(3.2f);
+		ulong score = Session.GetCurrentScore();
 		Session.CurrentSessionState = SessionManager.GameState.GameEnd_Win;
 		Host.Run(11);
+		Assert.Equal(score + 2600, Session.GetCurrentScore());
 
 		BonusScoreWindow bonus = Program.Window("MissionEndScreen").GetComponentInChildren<BonusScoreWindow>();
 		Assert.Equal("500 X 2", bonus.lifeBonus.valueLabel.text);
