@@ -183,6 +183,7 @@ public class BuildDefenceButton : MonoBehaviour {
 				
 				if(currentTurret != null){
 					currentTurret.SetState(Buildable.STATE.PLACING_IN);
+					SessionManager.Instance.AppySlowMotion();
 					// The finger ID lets the turret follow the touch that started the drag.
 					currentTurret.SetFingerID(UICamera.currentTouchID);
 				}

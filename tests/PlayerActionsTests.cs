@@ -320,7 +320,8 @@ public class PlayerActionsTests
 		Assert.Equal(80, placed.GetComponent<Stats>().health);
 		Assert.Equal(1, Ship.GetInventory().GetItem(Inventory.ITEM_TYPE.BUILDABLE_DEFENCE, "Turret").currentCount);
 		Touch(500, 400);
-		Host.Frame();
+		Host.Run(0.5f);
+		Assert.InRange(Time.timeScale, 0.5f, 0.6f);
 		Camera camera = Session.MainCamera;
 		Vector3 touched = camera.ScreenToWorldPoint(new Vector3(500, 400, Vector3.Distance(Ship.CachedTransform.position, camera.transform.position)));
 		Near(touched, placed.CachedTransform.position);
@@ -337,6 +338,7 @@ public class PlayerActionsTests
 		AI drone = Drone(Program.planet.CalculatePosition(placed.CachedTransform.position + placed.CachedTransform.forward * 3));
 		Host.Run(1);
 		Assert.True(drone.GetStats().health < 30);
+		Assert.Equal(1, Time.timeScale);
 
 		button.gameObject.SendMessage("OnPress", false);
 		Assert.Equal(" ", button.countLabel.text);
