@@ -68,7 +68,9 @@ public class AdsLauncher : MonoBehaviour {
 
 	void OnDisable()
 	{
-		CloseAd();
+		if (closeAt != CloseAt.OnDestroy){
+			CloseAd();
+		}
 
 	}
 
@@ -130,16 +132,11 @@ public class AdsLauncher : MonoBehaviour {
 				{
 					closingTimer = 0.0f;
 
+					StopAllCoroutines();
 					StartCoroutine( WaitAndCloseAd() );
 				}
 
 			}else if(adType == AdType.INTERSTATIAL){
-
-				//Need Reset
-				if (interstatial != null)
-				{
-					interstatial.Destroy();
-				}
 
 				interstatial.Show();
 			}	
@@ -162,5 +159,10 @@ public class AdsLauncher : MonoBehaviour {
 	void OnDestroy()
 	{
 		CloseAd();
+
+		if (interstatial != null)
+		{
+			interstatial.Destroy();
+		}
 	}
 }

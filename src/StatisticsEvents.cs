@@ -34,15 +34,15 @@ public class StatisticsEvents : MonoBehaviour {
 			GA.API.Design.NewEvent("Gear:Weapon:" + w.name);
 			GA.API.Design.NewEvent("Gear:Weapon:" + w.name + ":Level", (float)w.GetComponent<UpgradeInfo>().currentLevel);
 
-			GA.API.Design.NewEvent("Gear:Shield:" + a.name + ":");
+			GA.API.Design.NewEvent("Gear:Shield:" + a.name);
 			GA.API.Design.NewEvent("Gear:Shield:" + a.name + ":Level", (float)a.GetComponent<UpgradeInfo>().currentLevel);
 
 			foreach(BuildableWeapon bw in b){
 				if(bw == null)
 					continue;
 
-				GA.API.Design.NewEvent("Gear:Defence" + bw.name);
-				GA.API.Design.NewEvent("Gear:Defence" + bw.name + ":Level", (float)bw.GetComponent<UpgradeInfo>().currentLevel);
+				GA.API.Design.NewEvent("Gear:Defence:" + bw.name);
+				GA.API.Design.NewEvent("Gear:Defence:" + bw.name + ":Level", (float)bw.GetComponent<UpgradeInfo>().currentLevel);
 			}
 
 		}else{	
@@ -53,8 +53,8 @@ public class StatisticsEvents : MonoBehaviour {
 			GA.API.Design.NewEvent(variable + "Gear:Weapon(" + w.name + ")");
 			GA.API.Design.NewEvent(variable + "Gear:Weapon(" + w.name + "):Level", (float)w.GetComponent<UpgradeInfo>().currentLevel);
 
-			GA.API.Design.NewEvent(variable + "Gear:Shield(" + a.name + ":");
-			GA.API.Design.NewEvent(variable + "Gear:Shield(" + a.name + ":Level", (float)a.GetComponent<UpgradeInfo>().currentLevel);
+			GA.API.Design.NewEvent(variable + "Gear:Shield(" + a.name + ")");
+			GA.API.Design.NewEvent(variable + "Gear:Shield(" + a.name + "):Level", (float)a.GetComponent<UpgradeInfo>().currentLevel);
 
 			foreach(BuildableWeapon bw in b){
 				if(bw == null)

@@ -168,6 +168,12 @@ public class StoreAdsTests : System.IDisposable
 		Host.Run(1.1f);
 		Assert.False(banner.IsShown);
 		Assert.True(banner.IsDestroyed);
+
+		AdsLauncher kept = Ads().GetComponentInChildren<AdsLauncher>();
+		kept.closeAt = AdsLauncher.CloseAt.OnDestroy;
+		kept.enabled = false;
+		kept.enabled = true;
+		Assert.False(Ad.All.OfType<BannerView>().Last().IsDestroyed);
 	}
 
 	[Fact]

@@ -1,5 +1,5 @@
 // Stand-in for the Google Mobile Ads plugin (GoogleMobileAds.Api). No ad network and no ad inventory: a load
-// reports loaded at once, and an ad only keeps whether it was loaded, shown and destroyed.
+// reports loaded at once, and an ad only keeps whether it was loaded, shown and destroyed; a destroyed ad shows no more.
 using System;
 using System.Collections.Generic;
 
@@ -43,7 +43,7 @@ namespace GoogleMobileAds.Api
 			if (AdLoaded != null) AdLoaded(this, EventArgs.Empty);
 		}
 
-		public void Show() { IsShown = true; }
+		public void Show() { IsShown = !IsDestroyed; }
 		public void Destroy() { IsShown = false; IsDestroyed = true; }
 	}
 
