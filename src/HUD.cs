@@ -96,17 +96,18 @@ public class HUD : WindowBehaviour
 					missionBeginText.gameObject.SetActive(true);
 					missionBeginText.ContinuePlay();
 				}
-				// Every pass through setup adds the pause handler again, so each later showing
-				// adds one more subscription.
+				// Every pass through setup adds the pause handler again, so the one added before
+				// is taken off first.
 				if (this.pause_btn != null)
 				{
+					UIEventListener.Get(this.pause_btn).onClick -= this.ShowPauseMenu;
 					UIEventListener.Get(this.pause_btn).onClick += this.ShowPauseMenu;
 				}
 				if(respawnTimer)
 				{
 					respawnTimer.gameObject.SetActive(false);
 				}
-				if(missionNumberAnimation && SessionManager.Instance.CurrentSessionState == SessionManager.GameState.PreWarmUp && !missionNumberAnimation.gameObject.activeSelf)
+				if(missionNumberAnimation && SessionManager.Instance.CurrentSessionState == SessionManager.GameState.WarmUp && !missionNumberAnimation.gameObject.activeSelf)
 				{
 					missionNumberAnimation.gameObject.SetActive(true);
 				}
@@ -390,8 +391,8 @@ public class HUD : WindowBehaviour
 			{
 				if (WaveManager.Instance.winLoseConfig.timerCondition == WaveManager.WinLoseConfig.TimeBased.WIN_BY_TIMER)
 				{
-					// Shows remaining survival time using the "0:00" number format.
-					waveLabel.text = "Time Left: " + (WaveManager.Instance.winLoseConfig.survivalTimer - WaveManager.Instance.winLoseConfig.survivalTimerTick).ToString ("0:00");
+					// Shows remaining survival time as minutes and seconds, 125 seconds as "2:05".
+					waveLabel.text = "Time Left: " + string.Format ("{0}:{1:00}", (int)(WaveManager.Instance.winLoseConfig.survivalTimer - WaveManager.Instance.winLoseConfig.survivalTimerTick) / 60, (int)(WaveManager.Instance.winLoseConfig.survivalTimer - WaveManager.Instance.winLoseConfig.survivalTimerTick) % 60);
 				}
 				else 
 				{

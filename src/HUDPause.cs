@@ -12,8 +12,8 @@ public class HUDPause : WindowBehaviour
 	
 	public override void OnShow()
 	{
-		// A timeScale of zero stops all scaled time, including HUD animations, until resume or
-		// restart sets it back to 1.
+		// A timeScale of zero stops all scaled time, including HUD animations, until resume,
+		// restart or back to menu sets it back to 1.
 		Time.timeScale = 0;
 	}
 	// Use this for initialization
@@ -41,6 +41,7 @@ public class HUDPause : WindowBehaviour
 		NGUIManager.singleton.ShowWindow ("HangarMenu", true);
 		// The hangar window is shown before the menu scene finishes loading.
 		Application.LoadLevelAsync ("Menu");
+		Time.timeScale = 1;
 	}
 
 	public void ResumeGame(UIBehaviour element)

@@ -115,11 +115,14 @@ public class ItemSelection : UIDragObject {
 	}
 	
 	public void SelectNextItem( UnityEngine.GameObject go ) {
+		// With no buttons there is nothing to choose.
+		if ( itemButtonCache.Count == 0 ) {
+			return;
+		}
 		// An item not found gives -1, which becomes 0, so the first button is chosen.
 		int index = itemButtonCache.IndexOf( currentItemSelected );
 		
-		// Stops at the last button instead of wrapping; an empty cache still throws on the index
-		// below.
+		// Stops at the last button instead of wrapping.
 		if ( index == itemButtonCache.Count - 1) {
 			index = itemButtonCache.Count - 1;
 		}
@@ -149,6 +152,9 @@ public class ItemSelection : UIDragObject {
 	}
 	
 	public void SelectPrevItem( UnityEngine.GameObject go ) {
+		if ( itemButtonCache.Count == 0 ) {
+			return;
+		}
 		int index = itemButtonCache.IndexOf( currentItemSelected );
 		
 		// Clamps at the first button, and -1 for a missing item also maps to 0.

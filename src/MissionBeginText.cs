@@ -32,6 +32,7 @@ public class MissionBeginText : MonoBehaviour
 	}
 	void OnDisable()
 	{
+		isDeActivating = false;
 	}
 
 	public void ContinuePlay()
@@ -59,7 +60,7 @@ public class MissionBeginText : MonoBehaviour
 			return;
 		}
 
-		resumeTime = numberAnimation.animation["NumbersLeftToRight"].time;
+		resumeTime = numberAnimation ? numberAnimation.animation["NumbersLeftToRight"].time : resumeTime;
 		if(numberAnimation)
 		{
 			if(!isDeActivating && !numberAnimation.animation.isPlaying)

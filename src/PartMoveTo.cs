@@ -39,9 +39,8 @@ public class PartMoveTo : MonoBehaviour
 		float lerpTime = 0f;
 		while (lerpTime < 1f)
 		{
-			// Each frame adds deltaTime / 0.5, so the slide takes about half a second; at 60 fps
-			// that is about 30 frames.
-			lerpTime += Time.deltaTime / 0.5f;
+			// Each frame adds deltaTime / animationTime, so the slide takes animationTime seconds.
+			lerpTime += Time.deltaTime / animationTime;
 			_transform.position = MathS.Vector3Lerp(vStartPosition, vEndPosition, lerpTime);
 			yield return null;
 		}

@@ -643,7 +643,7 @@ public class SessionManager : MonoBehaviour
                 break;
             case ProgressManager.StarType.SCORE_AT_LEAST:
                 float starScore1 = Convert.ToSingle(star.starPassValue);
-                if (currentSessionScore > starScore1) {
+                if (currentSessionScore >= starScore1) {
                     star.isPassed = true;
                     return true;
                 }

@@ -125,7 +125,7 @@ public class TweenActivator : MonoBehaviour
             {
                 // Starting from the current position keeps an interrupted tween from jumping back
                 // to its old start.
-                tweenPosition.from = this.gameObject.transform.localPosition;
+                tweenPosition.from = target.transform.localPosition;
 
                 if (bForward)
                 {
@@ -165,8 +165,8 @@ public class TweenActivator : MonoBehaviour
         {
             // followAxis masks movement per axis, e.g. (1,0) with delta (5,3) moves the panel 5 on
             // x and 0 on y.
-            Vector3 newTweenPosition = this.gameObject.transform.localPosition + new Vector3(delta.x * followAxis.x, delta.y * followAxis.y, 0);
-            tweenPosition.from = this.gameObject.transform.localPosition;
+            Vector3 newTweenPosition = target.transform.localPosition + new Vector3(delta.x * followAxis.x, delta.y * followAxis.y, 0);
+            tweenPosition.from = target.transform.localPosition;
             tweenPosition.to = newTweenPosition;
             tweenPosition.enabled = true;
             tweenPosition.Play(true);

@@ -79,6 +79,23 @@ public class MenuNavigationTests
 		button.gameObject.SendMessage ("OnClick");
 		Host.Run (0.6f);
 		Assert.Equal (0f, tween.transform.localPosition.x, 3);
+
+		// an activator on its own button moves its target from where the target stands, on release and by drag
+		TweenPosition panel = Make ("Panel").AddComponent<TweenPosition> ();
+		panel.to = new Vector3 (0, 50, 0);
+		TweenActivator handle = Asleep<TweenActivator> ("Handle");
+		handle.transform.localPosition = new Vector3 (300, 0, 0);
+		handle.target = panel.gameObject;
+		handle.activateButton = handle.gameObject.AddComponent<UIButton> ();
+		handle.enableDrag = true;
+		handle.gameObject.SetActive (true);
+		handle.gameObject.SendMessage ("OnPress", false);
+		Host.Frame ();
+		Assert.Equal (0f, panel.transform.localPosition.x, 3);
+		Host.Run (1.1f);
+		handle.gameObject.SendMessage ("OnDrag", new Vector2 (10, 5));
+		Host.Run (1.1f);
+		Assert.Equal (new Vector3 (10, 55, 0), panel.transform.localPosition);
 	}
 
 	[Fact]

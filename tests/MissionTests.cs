@@ -357,6 +357,8 @@ public class MissionTests
 	public void Job15_PauseResumeRestartAndBackToMenu ()
 	{
 		StartMission();
+		Host.Run(1);
+		Assert.False(Program.hud.missionBeginText.gameObject.activeSelf);
 		Program.Tap(Program.pauseButton);
 		Assert.True(Program.Window("HUDPause").activeSelf);
 		Assert.Equal(0f, Time.timeScale);
@@ -367,6 +369,9 @@ public class MissionTests
 		Program.Tap(GameObject.Find("Resume_btn"));
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(Program.Window("HUD").activeSelf);
+		// the HUD's setup reruns on each showing and keeps one pause handler
+		object listener = UIEventListener.Get(Program.pauseButton);
+		Assert.Single(((System.Delegate)listener.GetType().GetField("onClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(listener)).GetInvocationList());
 
 		Program.Tap(Program.pauseButton);
 		SessionManager old = Session;
@@ -375,9 +380,19 @@ public class MissionTests
 		Assert.NotSame(old, Session);
 		Assert.Equal("Mission1", Application.loadedLevelName);
 		Assert.Equal(SessionManager.GameState.PreWarmUp, Session.CurrentSessionState);
+		// the restarted mission's first HUD shows the mission number and its countdown text, hidden 3 s after the clip
+		Program.hud.missionNumberAnimation = new GameObject("MissionNumber").AddComponent<UIPanel>();
+		Program.hud.missionNumberAnimation.gameObject.SetActive(false);
+		Program.Tap(NGUIManager.singleton.ShowWindow("LoadingScreen", true).gameObject);
+		Assert.True(Program.hud.missionNumberAnimation.gameObject.activeSelf);
+		Host.Run(3.5f);
+		Assert.True(Program.hud.missionBeginText.gameObject.activeSelf);
+		Host.Run(1);
+		Assert.False(Program.hud.missionBeginText.gameObject.activeSelf);
 
 		NGUIManager.singleton.ShowWindow("HUDPause", true);
 		Program.Tap(GameObject.Find("MainMenu_btn"));
+		Assert.Equal(1f, Time.timeScale);
 		Host.Run(0.5f);
 		Assert.True(Program.Window("HangarMenu").activeSelf);
 		Assert.Equal("Menu", Application.loadedLevelName);
