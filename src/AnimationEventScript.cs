@@ -48,7 +48,8 @@ public class AnimationEventScript : MonoBehaviour {
 						_animatorComponent.enabled	= true;					
 						break;
 					}
-					else if(objectName != _animator.animatorID){
+					// Only the last entry, reached without a match, shows the ID is missing.
+					else if(_animator == animators[animators.Count - 1]){
 						Debug.LogError("Cannot find " + objectName + ". Make sure you type animator ID correclty.");
 					}
 					

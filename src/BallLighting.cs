@@ -59,13 +59,15 @@ public class BallLighting : ProjectileBase
 			return;
 		}
 		speedFactorIncrease = Mathf.Lerp(speedFactorIncrease, 0.15f, Time.deltaTime * 3);
-		if (targetCollector.collectedList.Count > 0)
+		// Once a bolt has been shown, every step also hides the bolts beyond the collected targets.
+		if (targetCollector.collectedList.Count > 0 || activeBolts.Count > 0)
 		{
 			for (int i = 0; i < maxTeslaBolts; i++)
 			{
 				if (i >= targetCollector.collectedList.Count)
 				{
-					break;
+					teslaProjectiles[i].gameObject.SetActive(false);
+					continue;
 				}
 				if (targetCollector.collectedList[i] != null)
 				{

@@ -70,6 +70,10 @@ public class BuildDefenceButton : MonoBehaviour {
 			background.spriteName	= "Icon_" + playerShip.buildables[slotID].name;
 		}
 		
+		// The unused turrets of an earlier pool go before a new one is built.
+		for(int i = 0; i < buildableCache.size; i++)
+			if(buildableCache[i] != null)
+				Destroy(buildableCache[i].gameObject);
 		buildableCache.Clear();
 		// The pool is still built when currentCount is 0 as long as the item exists, but the
 		// button stays disabled until UpdateLabel runs.

@@ -151,9 +151,9 @@ public class Debris : DestroyableObject
 		currentSpeed = 15f;
 		flashEffectOn = false;
 		
-		// The integer Random.Range excludes its upper bound, so each axis becomes only -1 or 0.
-		vMoveVector.x = Random.Range(-1, 1);
-		vMoveVector.y = Random.Range(-1, 1);
+		// The integer Random.Range excludes its upper bound, so each axis becomes -1, 0 or 1.
+		vMoveVector.x = Random.Range(-1, 2);
+		vMoveVector.y = Random.Range(-1, 2);
 		
 		m_stats.Reset();
 		

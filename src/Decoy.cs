@@ -84,6 +84,9 @@ public class Decoy : Ship
 	
 	void OnEnable()
 	{
+		if (SessionManager.Instance == null)
+			return;
+
 		SessionManager.Instance.decoyShip = this;
 	}
 
@@ -121,9 +124,12 @@ public class Decoy : Ship
 
 		timeToShow -= Time.deltaTime;
 		
-		// Destroy takes effect at the end of the frame, so the rest of this step still runs.
+		// Destroy takes effect at the end of the frame, so the rest of this step still runs. The
+		// destruction particle is let go first so it outlives the decoy.
 		if (timeToShow <= 0)
 		{
+			if (particleOnDestroyInstance)
+				particleOnDestroyInstance.transform.parent = null;
 			GameObject.Destroy( gameObject );
 
 		}

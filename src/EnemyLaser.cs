@@ -63,11 +63,10 @@ public class EnemyLaser : WeaponBase
 
 				if (hitEffectInstance)
 				{	
-					// This branch only fires when the effect is already inactive, so it never
-					// becomes visible here.
+					// An inactive effect is shown at the target.
 					if (hitEffectInstance.gameObject.activeSelf == false)
 					{
-						hitEffectInstance.gameObject.SetActive(false);
+						hitEffectInstance.gameObject.SetActive(true);
 					}
 
 					hitEffectInstance.transform.position = m_Target.transform.position;

@@ -33,6 +33,15 @@ public class NukemButton : MonoBehaviour {
 		DontDestroyOnLoad(triggerCollector.gameObject);
 	}
 
+	private void OnDestroy()
+	{
+		// What Awake kept across scene loads goes with this button.
+		if(explosionInstance != null)
+			Destroy(explosionInstance.CachedGameObject);
+		if(triggerCollector != null)
+			Destroy(triggerCollector.gameObject);
+	}
+
 	private void ExitNukeStore(GameObject go)
 	{
 		Time.timeScale		= 1.0f;
@@ -177,8 +186,8 @@ public class NukemButton : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Hits one collected target per frame, dealing its full max health, and removes entries only
-	/// when they are null, so the list has to empty itself as targets are destroyed.
+	/// Hits each collected target once, one per frame, dealing its full max health. A destroyed
+	/// target leaves the list itself; a survivor stays listed for the next nuke and is passed over.
 	/// </summary>
 	protected IEnumerator CreateAreaEffect()
 	{
@@ -186,16 +195,20 @@ public class NukemButton : MonoBehaviour {
 		{
 			int launchCount									= triggerCollector.collectedList.Count;
 			int currentID									= 0;
-			while(triggerCollector.collectedList.Count > 0)
+			int index										= 0;
+			while(triggerCollector.collectedList.Count > index)
 			{
-				if(triggerCollector.collectedList[0] == null)
+				if(triggerCollector.collectedList[index] == null)
 				{
-					triggerCollector.collectedList.RemoveAt(0);
+					triggerCollector.collectedList.RemoveAt(index);
 					continue;
 				}
 				
-				triggerCollector.collectedList[0].CheckCollision(_cachedGameObject, triggerCollector.collectedList[0].GetStats().GetMaxHealth(), triggerCollector.collectedList[0].GetStats().isImmortal);
+				int count										= triggerCollector.collectedList.Count;
+				triggerCollector.collectedList[index].CheckCollision(_cachedGameObject, triggerCollector.collectedList[index].GetStats().GetMaxHealth(), triggerCollector.collectedList[index].GetStats().isImmortal);
 				currentID++;
+				if(triggerCollector.collectedList.Count == count)
+					index++;
 				
 				// Stops after one more iteration than the starting count, so targets that survive
 				// the hit cannot keep the loop running forever.

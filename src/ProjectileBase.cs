@@ -88,6 +88,8 @@ public class ProjectileBase : MonoBehaviour
 
 		if(projectileHolder != null)
 			_cachedHolderTransform = projectileHolder.transform;
+		else
+			_cachedHolderTransform = _cachedTransform;
 		
 		if(m_particleSystem == null)
 		{
@@ -268,8 +270,7 @@ public class ProjectileBase : MonoBehaviour
 		_cachedTransform.rotation = Quaternion.FromToRotation(_cachedTransform.up, vDirFromPlanet) * _cachedTransform.rotation;
 
 		// The holder's forward split into the shot's forward and right axes gives the heading
-		// across the surface; the holder transform is used here even when projectileHolder is
-		// null.
+		// across the surface; without a projectileHolder the shot's own forward is the heading.
 		yDir = Vector3.Dot(_cachedHolderTransform.forward, _cachedTransform.forward);
 		xDir = Vector3.Dot(_cachedHolderTransform.forward, _cachedTransform.right);
 

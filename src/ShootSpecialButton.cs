@@ -148,7 +148,7 @@ public class ShootSpecialButton : MonoBehaviour {
 			DisableTargetButton(true);
 			StartCoroutine(ShowPickupItem());
 		}
-		else if(iconSprite && playerShip != null && playerShip.specialWeapon == null && targetButton.isEnabled == true)
+		else if(iconSprite && playerShip != null && playerShip.specialWeapon == null && targetButton != null && targetButton.isEnabled == true)
 		{
 			iconSprite.spriteName			= "Icon_Special";
 			DisableTargetButton(false);
@@ -165,6 +165,8 @@ public class ShootSpecialButton : MonoBehaviour {
 			animationIcon.spriteName			= iconSprite.spriteName;
 			animationIcon.cachedGameObject.SetActive(true);
 		}
+		else
+			yield break;
 		
 		animationIcon.cachedTransform.localScale = Vector3.zero;
 

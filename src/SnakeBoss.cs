@@ -167,6 +167,8 @@ public class SnakeBoss : AI
                 animator.SetBool("Curl", true);
 
                 unCurlTimer = 0.0f;
+                // A tail part lost before this curl must not cancel its volleys.
+                cancelMissleTurrets = false;
 
                 StartCoroutine(ShootSideTurrets(false, 0.0f));
                 StartCoroutine(ShootTurrets());
@@ -228,9 +230,9 @@ public class SnakeBoss : AI
 
         int iStart = (int)WeaponIndex.SIDETURRET_START;
 
-        // SIDETURRET_END is exclusive here, so slot 12 is never toggled; one turret changes per
+        // SIDETURRET_END is inclusive, so slots 2 to 12 are toggled; one turret changes per
         // frame.
-        while (iStart < (int)WeaponIndex.SIDETURRET_END)
+        while (iStart <= (int)WeaponIndex.SIDETURRET_END)
         {
             if (weapons[iStart] != null)
             {

@@ -217,6 +217,9 @@ public class TowerBossAI : AI
 	/// </summary>
 	private IEnumerator WaitForAnimationEnd()
 	{	
+		// The animator takes the death trigger at its next update, so the clip is read from then.
+		yield return null;
+
 		while (animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1.0f) 
 		{
 			yield return new WaitForEndOfFrame();

@@ -231,6 +231,16 @@ public class MissionTests
 		Assert.Equal(barrel, Vector3.Distance(shot.transform.position, Vector3.zero), 2);
 		Assert.True(shot.transform.position.z > start.z + 0.5f && shot.transform.position.y < start.y);
 
+		// a shot with no holder flies on its own heading and expires
+		ProjectileBase bare = Host.Prefab("Bare").AddComponent<ProjectileBase>();
+		bare.TTL = 0.3f;
+		bare = Object.Instantiate(bare, start, shot.transform.rotation) as ProjectileBase;
+		bare.SetDistance(barrel);
+		Host.Run(0.1f);
+		Assert.True(Vector3.Distance(bare.transform.position, start) > 0.5f);
+		Host.Run(0.3f);
+		Assert.True(bare == null);
+
 		// a drone that holds still ahead of the ship, in its line of fire
 		AI drone = Drone(new Vector3(0, 9.397f, 3.42f));
 		drone.ClearAllStates();
@@ -307,6 +317,7 @@ public class MissionTests
 		laser.barrelTransfrom = go.transform;
 		laser.laserEffect = new GameObject("Beam").AddComponent<LaserProjectile>();
 		laser.laserEffect.gameObject.AddComponent<LineRenderer>();
+		laser.laserHitEffect = Host.Prefab("LaserHit");
 		laser.triggerCollector = go.AddComponent<TriggerCollector>();
 		laser.triggerCollector.collectPlayer = true;
 		go.AddComponent<SphereCollider>().radius = 1.5f;
@@ -314,6 +325,7 @@ public class MissionTests
 		go.SetActive(true);
 		Host.Run(1);
 		Assert.InRange(Ship.GetStats().health, 100 - 22, 100 - 18);
+		Assert.True(GameObject.Find("LaserHit(Clone)").activeSelf);
 
 		// a shootable missile that goes through what it hits is still stopped by the beam
 		go.transform.position = new Vector3(10, 0, 0);

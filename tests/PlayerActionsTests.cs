@@ -188,6 +188,11 @@ public class PlayerActionsTests
 		TeslaProjectile[] bolts = ball.GetComponentsInChildren<TeslaProjectile>();
 		Assert.Equal(5, bolts.Length);
 		Near(first[0].CachedTransform.position, bolts[0].GetComponent<LineRenderer>().positions[1]);
+
+		foreach (DestroyableObject d in ball.targetCollector.collectedList.ToArray())
+			Kill(d);
+		Host.Frame();
+		Assert.DoesNotContain(bolts, b => b.gameObject.activeSelf);
 	}
 
 	static Debris DebrisPrefab ()
@@ -277,14 +282,17 @@ public class PlayerActionsTests
 	{
 		StartMission();
 		NukemButton nuke = Program.nukeButton;
-		AI a = Drone(OnShield(-10, 0, 2)), b = Drone(OnShield(10, 0, 2));
+		AI tough = Drone(OnShield(-10, 0, -2)), a = Drone(OnShield(-10, 0, 2)), b = Drone(OnShield(10, 0, 2));
+		tough.GetStats().isImmortal = true;
 		Host.Run(0.2f);
+		Assert.Same(tough, nuke.triggerCollector.collectedList[0]);
 		Assert.Equal("2", nuke.amountLabel.text);
 
 		Program.Tap(nuke.gameObject);
 		Host.Run(0.5f);
 		Assert.False(a.gameObject.activeSelf);
 		Assert.False(b.gameObject.activeSelf);
+		Assert.Contains(tough, nuke.triggerCollector.collectedList);
 		Assert.Equal(1, Ship.nukeCount);
 		Assert.Equal(1, PlayerPrefs.GetInt("NukeCount"));
 		Assert.Equal("1", nuke.amountLabel.text);
@@ -360,6 +368,7 @@ public class PlayerActionsTests
 		Touch(600, 300);
 		button.gameObject.SendMessage("OnDrag", new Vector2(0, 0));
 		Decoy decoy = (Decoy)Object.FindObjectOfType(typeof(Decoy));
+		decoy.particleOnDestory = Host.Prefab("DecoyBlast");
 		Assert.Equal(Buildable.STATE.PLACING_IN, decoy.GetComponent<Buildable>().CurrentState);
 		Host.Frame();
 		button.gameObject.SendMessage("OnPress", false);
@@ -375,6 +384,7 @@ public class PlayerActionsTests
 		Assert.Same(decoy, drone.Decoy);
 		Host.Run(3);
 		Assert.True(decoy == null);
+		Assert.Equal(1, Live("DecoyBlast(Clone)"));
 	}
 
 	[Fact]
@@ -424,7 +434,7 @@ public class PlayerActionsTests
 			(snake.weapons[i] = Gun<WeaponBase>("Side" + i, prefab.transform, sideShot)).shootAutomatic = true;
 		for (int i = 13; i < 16; i++)
 			snake.weapons[i] = Gun<WeaponBase>("Launcher" + i, prefab.transform, missile);
-		for (int i = 0; i < 2; i++)
+		for (int i = 0; i < 3; i++)
 		{
 			DestroyableObject part = Make("Tail" + i, prefab.transform).AddComponent<DestroyableObject>();
 			Program.AddStats(part.gameObject, 10, 0, 0, false).isImmortal = i > 0;
@@ -432,6 +442,7 @@ public class PlayerActionsTests
 		}
 		snake = Spawn(snake, OnShield(-10, 0, 0));
 		Host.Run(2.5f);
+		Kill(snake.tailParts[0]);
 		Assert.False(snake.animator.GetBool("Curl"));
 		Assert.True(Live("SideShot(Clone)") > 0);
 		Host.Run(1);
@@ -455,7 +466,7 @@ public class PlayerActionsTests
 		Kill(snake);
 		Assert.True(snake.GetStats().health > 0);
 		Kill(second);
-		Assert.Equal((object)2, snake.animator.parameters["PartDestroyed"]);
+		Assert.Equal((object)3, snake.animator.parameters["PartDestroyed"]);
 		Kill(snake);
 		Assert.True(snake.animator.GetBool("Dead"));
 		Host.Run(0.8f);
