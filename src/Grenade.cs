@@ -22,7 +22,7 @@ public class Grenade : ProjectileBase
 		{
 			currentPlanet = SessionManager.Instance.CurrentPlanet;
 		}
-		if ((bool)currentPlanet)
+		if (currentPlanet)
 		{
 			float planetSize = currentPlanet.GetCurrentShield().radius;
 			float scale = currentPlanet.transform.localScale.x;
@@ -32,7 +32,7 @@ public class Grenade : ProjectileBase
 		fuseTime -= Time.deltaTime;
 		if (fuseTime < 0)
 		{
-			if ((bool)explosionEffect)
+			if (explosionEffect)
 			{
 				Instantiate(explosionEffect, _transform.position, Quaternion.identity);
 			}

@@ -190,7 +190,7 @@ public class HUD : WindowBehaviour
 		}else if(starType== ProgressManager.StarType.SCORE_AT_LEAST)
 		{
 			// Fill grows with score; with a target of 5000 and score 2500 it reads 0.5.
-			ObjectiveMedal.fillAmount = (float)SessionManager.Instance.GetCurrentScore()/objective;
+			ObjectiveMedal.fillAmount = SessionManager.Instance.GetCurrentScore()/objective;
 		}
 		else if(starType== ProgressManager.StarType.NO_DAMAGE_TO_COLONY)
 		{

@@ -597,7 +597,7 @@ public class SessionManager : MonoBehaviour
                     // The shield stays as a percentage of its maximum and has to be strictly above
                     // the star value. With 80 of 100 health and a pass value of 80, the star
                     // fails.
-                    if ((float)((float)playerShildStast.health / (float)playerShildStast.GetMaxHealth()) * 100 > Convert.ToSingle(star.starPassValue)) {
+                    if ((playerShildStast.health / playerShildStast.GetMaxHealth()) * 100 > Convert.ToSingle(star.starPassValue)) {
                         star.isPassed = true;
                         return true;
                     }
@@ -619,7 +619,7 @@ public class SessionManager : MonoBehaviour
                 DestroyableObject playerColony = CurrentPlanet.colony;
                 if (playerColony != null) {
                     float percentage = Convert.ToSingle(star.starPassValue);
-                    if ((float)((float)playerColony.GetStats().health / (float)playerColony.GetStats().GetMaxHealth()) * 100 > percentage) {
+                    if ((playerColony.GetStats().health / playerColony.GetStats().GetMaxHealth()) * 100 > percentage) {
                         star.isPassed = true;
                         return true;
                     }

@@ -21,7 +21,7 @@ public class ShootSpecialButton : MonoBehaviour {
 	
 	private void Awake()
 	{
-		_collider					= GetComponent<BoxCollider>() as BoxCollider;
+		_collider					= GetComponent<BoxCollider>();
 	}
 	
 	/// <summary>

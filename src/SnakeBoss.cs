@@ -55,7 +55,7 @@ public class SnakeBoss : AI
         base.OnStart();
         // Starting with the uncurl timer full means the boss does not behave as if it had just
         // curled.
-        unCurlTimer = (float)timeToUnCurl;
+        unCurlTimer = timeToUnCurl;
     }
 
     override protected void OnAwake()
@@ -133,7 +133,7 @@ public class SnakeBoss : AI
     {
         // Base death handling is deferred by the current clip length so the death animation plays
         // out first.
-        yield return new WaitForSeconds((float)animator.GetCurrentAnimationClipState(0).Length);
+        yield return new WaitForSeconds(animator.GetCurrentAnimationClipState(0).Length);
         base.OnDie();
     }
 
@@ -287,7 +287,7 @@ public class SnakeBoss : AI
 
         //let animator play clip for sure..
         if (cancelMissleTurrets){
-            yield return new WaitForSeconds((float)animator.GetCurrentAnimationClipState(0).Length);
+            yield return new WaitForSeconds(animator.GetCurrentAnimationClipState(0).Length);
         }
 
         // The flag is cleared here so the next curl's volleys are not cancelled at once.

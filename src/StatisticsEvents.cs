@@ -29,39 +29,39 @@ public class StatisticsEvents : MonoBehaviour {
 		
 		if(variable == null){	
 			GA.API.Design.NewEvent("Gear:Hull:" + hull.name);
-			GA.API.Design.NewEvent("Gear:Hull:" + hull.name + ":Level", (float)hull.GetComponent<UpgradeInfo>().currentLevel);
+			GA.API.Design.NewEvent("Gear:Hull:" + hull.name + ":Level", hull.GetComponent<UpgradeInfo>().currentLevel);
 			
 			GA.API.Design.NewEvent("Gear:Weapon:" + w.name);
-			GA.API.Design.NewEvent("Gear:Weapon:" + w.name + ":Level", (float)w.GetComponent<UpgradeInfo>().currentLevel);
+			GA.API.Design.NewEvent("Gear:Weapon:" + w.name + ":Level", w.GetComponent<UpgradeInfo>().currentLevel);
 
 			GA.API.Design.NewEvent("Gear:Shield:" + a.name);
-			GA.API.Design.NewEvent("Gear:Shield:" + a.name + ":Level", (float)a.GetComponent<UpgradeInfo>().currentLevel);
+			GA.API.Design.NewEvent("Gear:Shield:" + a.name + ":Level", a.GetComponent<UpgradeInfo>().currentLevel);
 
 			foreach(BuildableWeapon bw in b){
 				if(bw == null)
 					continue;
 
 				GA.API.Design.NewEvent("Gear:Defence:" + bw.name);
-				GA.API.Design.NewEvent("Gear:Defence:" + bw.name + ":Level", (float)bw.GetComponent<UpgradeInfo>().currentLevel);
+				GA.API.Design.NewEvent("Gear:Defence:" + bw.name + ":Level", bw.GetComponent<UpgradeInfo>().currentLevel);
 			}
 
 		}else{	
 
 			GA.API.Design.NewEvent(variable + "Gear:Hull(" + hull.name + ")");
-			GA.API.Design.NewEvent(variable + "Gear:Hull(" + hull.name + "):Level", (float)hull.GetComponent<UpgradeInfo>().currentLevel);
+			GA.API.Design.NewEvent(variable + "Gear:Hull(" + hull.name + "):Level", hull.GetComponent<UpgradeInfo>().currentLevel);
 			
 			GA.API.Design.NewEvent(variable + "Gear:Weapon(" + w.name + ")");
-			GA.API.Design.NewEvent(variable + "Gear:Weapon(" + w.name + "):Level", (float)w.GetComponent<UpgradeInfo>().currentLevel);
+			GA.API.Design.NewEvent(variable + "Gear:Weapon(" + w.name + "):Level", w.GetComponent<UpgradeInfo>().currentLevel);
 
 			GA.API.Design.NewEvent(variable + "Gear:Shield(" + a.name + ")");
-			GA.API.Design.NewEvent(variable + "Gear:Shield(" + a.name + "):Level", (float)a.GetComponent<UpgradeInfo>().currentLevel);
+			GA.API.Design.NewEvent(variable + "Gear:Shield(" + a.name + "):Level", a.GetComponent<UpgradeInfo>().currentLevel);
 
 			foreach(BuildableWeapon bw in b){
 				if(bw == null)
 					continue;
 				
 				GA.API.Design.NewEvent(variable + "Gear:Defence(" + bw.name + ")");
-				GA.API.Design.NewEvent(variable + "Gear:Defence(" + bw.name + "):Level", (float)bw.GetComponent<UpgradeInfo>().currentLevel);
+				GA.API.Design.NewEvent(variable + "Gear:Defence(" + bw.name + "):Level", bw.GetComponent<UpgradeInfo>().currentLevel);
 			}
 		}
 	}
@@ -74,17 +74,17 @@ public class StatisticsEvents : MonoBehaviour {
 		
 		if(variable == null){	
 			
-			GA.API.Design.NewEvent("Session:" + Application.loadedLevelName + ":Multiplier", (float)SessionManager.Instance.GetScoreMultiplier());
-			GA.API.Design.NewEvent("Session:" + Application.loadedLevelName + ":Score", (float)SessionManager.Instance.GetCurrentScore());
+			GA.API.Design.NewEvent("Session:" + Application.loadedLevelName + ":Multiplier", SessionManager.Instance.GetScoreMultiplier());
+			GA.API.Design.NewEvent("Session:" + Application.loadedLevelName + ":Score", SessionManager.Instance.GetCurrentScore());
 			GA.API.Design.NewEvent("Session:" + Application.loadedLevelName + ":Time", SessionManager.Instance.SessionTime);
-			GA.API.Design.NewEvent("Session:" + Application.loadedLevelName + ":Bucks", (float)SessionManager.Instance.GetCurrentBucks());
+			GA.API.Design.NewEvent("Session:" + Application.loadedLevelName + ":Bucks", SessionManager.Instance.GetCurrentBucks());
 		}else{
 			
 			GA.API.Design.NewEvent(variable);
-			GA.API.Design.NewEvent(variable + "Session:" + Application.loadedLevelName + ":Multiplier", (float)SessionManager.Instance.GetScoreMultiplier());
-			GA.API.Design.NewEvent(variable + "Session:" + Application.loadedLevelName + ":Score", (float)SessionManager.Instance.GetCurrentScore());
+			GA.API.Design.NewEvent(variable + "Session:" + Application.loadedLevelName + ":Multiplier", SessionManager.Instance.GetScoreMultiplier());
+			GA.API.Design.NewEvent(variable + "Session:" + Application.loadedLevelName + ":Score", SessionManager.Instance.GetCurrentScore());
 			GA.API.Design.NewEvent(variable + "Session:" + Application.loadedLevelName + ":Time", SessionManager.Instance.SessionTime);
-			GA.API.Design.NewEvent(variable + "Session:" + Application.loadedLevelName + ":Bucks", (float)SessionManager.Instance.GetCurrentBucks());
+			GA.API.Design.NewEvent(variable + "Session:" + Application.loadedLevelName + ":Bucks", SessionManager.Instance.GetCurrentBucks());
 		}
 	}
 	
