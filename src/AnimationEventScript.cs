@@ -44,8 +44,7 @@ public class AnimationEventScript : MonoBehaviour {
 					// IDs are compared exactly, case included.
 					if(_animator.animatorID != null && objectName == _animator.animatorID){
 						
-						Animator _animatorComponent = _animator.animatorTarget.GetComponent<Animator>();
-						_animatorComponent.enabled	= true;					
+						_animator.animatorTarget.GetComponent<Animator>().enabled	= true;					
 						break;
 					}
 					// Only the last entry, reached without a match, shows the ID is missing.
@@ -110,8 +109,7 @@ public class AnimationEventScript : MonoBehaviour {
 
 		foreach (GameObject currentObj in objects) {
 				
-			string name = currentObj.name.ToLower(); 
-			if(name == lookFor){
+			if(currentObj.name.ToLower() == lookFor){
 				currentObj.SetActive(true);
 				break;
 			}
@@ -127,8 +125,7 @@ public class AnimationEventScript : MonoBehaviour {
 		
 		foreach (GameObject currentObj in objects) {
 			
-			string name = currentObj.name.ToLower(); 
-			if(name == lookFor){
+			if(currentObj.name.ToLower() == lookFor){
 				currentObj.SetActive(false);
 				break;
 			}

@@ -81,8 +81,7 @@ public class Debris : DestroyableObject
 		hittedColor.a = 1f;
 		
 		_transform = transform;
-		Transform parent = transform.parent;
-		_transform.parent = parent;
+		_transform.parent = transform.parent;
 		
 		gameObject.rigidbody.useGravity = false;
 		gameObject.rigidbody.isKinematic = true;

@@ -139,8 +139,7 @@ public class Decoy : Ship
 		float shieldRadius = currentPlanet.GetCurrentShield().radius * currentPlanet.transform.localScale.x;	
 
 		// Keeps the decoy upright relative to the planet surface.
-		Quaternion newRotation = Quaternion.FromToRotation(transform.up, newDir) * transform.rotation;
-		transform.rotation = newRotation;
+		transform.rotation = Quaternion.FromToRotation(transform.up, newDir) * transform.rotation;
 
 		//Pitch and roll
 		Vector3 moveDirTransform = Vector3.zero;

@@ -25,8 +25,7 @@ public class Grenade : ProjectileBase
 		if (currentPlanet)
 		{
 			float planetSize = currentPlanet.GetCurrentShield().radius;
-			float scale = currentPlanet.transform.localScale.x;
-			planetSize *= scale;
+			planetSize *= currentPlanet.transform.localScale.x;
 		}
 
 		fuseTime -= Time.deltaTime;

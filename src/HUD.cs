@@ -440,8 +440,7 @@ public class HUD : WindowBehaviour
 			// if respawn timer UI is active then update the filledbar fill amount
 			if(respawnTimer.gameObject.activeSelf)
 			{
-				float respawnValue = playerShip.RegenerateValue();
-				respawnFill.fillAmount = respawnValue;
+				respawnFill.fillAmount = playerShip.RegenerateValue();
 			}
 		}
 	}
