@@ -49,9 +49,9 @@ public class MissleProjectile : ProjectileBase {
     /// </summary>
     private void CheckAchievement(DestroyableObject target) {
 
-        GoogleFu.AchievementIDRow a = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.KaBoom);
-        GoogleFu.AchievementIDRow b = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.SpaceDust);
-        GoogleFu.AchievementIDRow c = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.WhatEnemy);
+        GoogleFu.AchievementIDRow kaBoomRow = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.KaBoom);
+        GoogleFu.AchievementIDRow spaceDustRow = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.SpaceDust);
+        GoogleFu.AchievementIDRow whatEnemyRow = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.WhatEnemy);
         int kills = PlayerPrefs.GetInt(BAZOOKAKILLID);
         kills++;
         PlayerPrefs.SetInt(BAZOOKAKILLID, kills);
@@ -59,9 +59,9 @@ public class MissleProjectile : ProjectileBase {
         // reported on the next kill after signing in.
         if (GameCenter.Instance.IsUserAuthenticated())
         {
-            if (kills >= a._MAXVALUE) GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.KaBoom), 100);
-            if (kills >= b._MAXVALUE) GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.SpaceDust), 100);
-            if (kills >= c._MAXVALUE) GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.WhatEnemy), 100);
+            if (kills >= kaBoomRow._MAXVALUE) GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.KaBoom), 100);
+            if (kills >= spaceDustRow._MAXVALUE) GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.SpaceDust), 100);
+            if (kills >= whatEnemyRow._MAXVALUE) GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.WhatEnemy), 100);
         }
 
     }

@@ -382,9 +382,9 @@ public class ProjectileBase : MonoBehaviour
 				{
 					if(ownerWeaponType == WeaponBase.TYPE.BREWSTER)
 					{
-						GoogleFu.AchievementIDRow StdA = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.SteadyHand);
-						GoogleFu.AchievementIDRow Keneye = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Keeneye);
-						GoogleFu.AchievementIDRow MBrew = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.MasterBrewer);
+						GoogleFu.AchievementIDRow steadyHandRow = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.SteadyHand);
+						GoogleFu.AchievementIDRow keeneyeRow = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Keeneye);
+						GoogleFu.AchievementIDRow masterBrewerRow = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.MasterBrewer);
 						
 						// The counter is stored before the sign-in check, so kills made while not
 						// signed in still count toward later reports.
@@ -397,22 +397,22 @@ public class ProjectileBase : MonoBehaviour
 						{
 							// Each achievement is reported as fully complete once the counter
 							// reaches that row's threshold; this repeats on every later kill.
-							if( val >= StdA._MAXVALUE)
+							if( val >= steadyHandRow._MAXVALUE)
 								GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.SteadyHand), 100);
 
-							if( val >= Keneye._MAXVALUE)
+							if( val >= keeneyeRow._MAXVALUE)
 								GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.Keeneye), 100);
 
-							if( val >= MBrew._MAXVALUE)
+							if( val >= masterBrewerRow._MAXVALUE)
 								GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.MasterBrewer), 100);
 						}
 
 					}
 					else if(ownerWeaponType == WeaponBase.TYPE.REPEATER)
 					{
-						GoogleFu.AchievementIDRow Bswarm = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Bulletswarm);
-						GoogleFu.AchievementIDRow Sting = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Stinger);
-						GoogleFu.AchievementIDRow LTrain = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Leaditrain);
+						GoogleFu.AchievementIDRow bulletswarmRow = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Bulletswarm);
+						GoogleFu.AchievementIDRow stingerRow = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Stinger);
+						GoogleFu.AchievementIDRow leaditrainRow = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Leaditrain);
 						
 						int val = PlayerPrefs.GetInt(REPEATERKILLID);
 						val++;
@@ -421,22 +421,22 @@ public class ProjectileBase : MonoBehaviour
 						// Check to see if we have met the game center goal
 						if(GameCenter.Instance.IsUserAuthenticated())
 						{
-							if( val >= Bswarm._MAXVALUE)
+							if( val >= bulletswarmRow._MAXVALUE)
 								GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.Bulletswarm), 100);
 
-							if( val >= Sting._MAXVALUE)
+							if( val >= stingerRow._MAXVALUE)
 								GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.Stinger), 100);
 							
-							if( val >= LTrain._MAXVALUE)
+							if( val >= leaditrainRow._MAXVALUE)
 								GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.Leaditrain), 100);
 
 						}
 					}
 					else if(ownerWeaponType == WeaponBase.TYPE.SCATTERGUN)
 					{
-						GoogleFu.AchievementIDRow SpIt = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Spreaditover);
-						GoogleFu.AchievementIDRow SwOff = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Swipeitoff);
-						GoogleFu.AchievementIDRow Rip = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.RestinPieces);
+						GoogleFu.AchievementIDRow spreaditoverRow = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Spreaditover);
+						GoogleFu.AchievementIDRow swipeitoffRow = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Swipeitoff);
+						GoogleFu.AchievementIDRow restinPiecesRow = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.RestinPieces);
 						
 						int val = PlayerPrefs.GetInt(SCATTERKILLID);
 						val++;
@@ -445,22 +445,22 @@ public class ProjectileBase : MonoBehaviour
 						// Check to see if we have met the game center goal
 						if(GameCenter.Instance.IsUserAuthenticated())
 						{
-							if( val >= SpIt._MAXVALUE)
+							if( val >= spreaditoverRow._MAXVALUE)
 								GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.Spreaditover), 100);
 
-							if( val >= SwOff._MAXVALUE)
+							if( val >= swipeitoffRow._MAXVALUE)
 								GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.Swipeitoff), 100);
 							
-							if( val >= Rip._MAXVALUE)
+							if( val >= restinPiecesRow._MAXVALUE)
 								GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.RestinPieces), 100);
 						}
 
 					}
 					else if(ownerWeaponType == WeaponBase.TYPE.RAILGUN)
 					{
-						GoogleFu.AchievementIDRow Po = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Poking);
-						GoogleFu.AchievementIDRow sh = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Spearhead);
-						GoogleFu.AchievementIDRow sy = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Iseetroughyou);
+						GoogleFu.AchievementIDRow pokingRow = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Poking);
+						GoogleFu.AchievementIDRow spearheadRow = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Spearhead);
+						GoogleFu.AchievementIDRow iseetroughyouRow = GoogleFu.AchievementID.Instance.GetRow(GoogleFu.AchievementID.rowIds.Iseetroughyou);
 						
 						int val = PlayerPrefs.GetInt(RAILGUNKILLID);
 						val++;
@@ -469,13 +469,13 @@ public class ProjectileBase : MonoBehaviour
 						// Check to see if we have met the game center goal
 						if(GameCenter.Instance.IsUserAuthenticated())
 						{
-							if( val >= Po._MAXVALUE)
+							if( val >= pokingRow._MAXVALUE)
 								GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.Poking), 100);
 
-							if( val >= sh._MAXVALUE)
+							if( val >= spearheadRow._MAXVALUE)
 								GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.Spearhead), 100);
 
-							if( val >= sy._MAXVALUE)
+							if( val >= iseetroughyouRow._MAXVALUE)
 								GameCenter.Instance.ReportAchievementProgress(GameCenter.Achievement(GoogleFu.AchievementID.rowIds.Iseetroughyou), 100);
 						}
 
