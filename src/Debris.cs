@@ -93,7 +93,7 @@ public class Debris : DestroyableObject
 		if(collactables.enable)
 		{
 			// The drop roll is made once in OnAwake, so a reused piece always drops the same box.
-			float probability = Random.Range(0, 100);
+			float roll = Random.Range(0, 100);
 			float highestProbabilityFound = 0f;
 			foreach(Collactable col in collactables.probabilityList)
 			{
@@ -101,7 +101,7 @@ public class Debris : DestroyableObject
 				// than the roll. For example, with entries 10, 40 and 70 and a roll of 55, the
 				// entry with 40 wins. If no entry qualifies, the first entry is used, and an empty
 				// list throws.
-				if(col.probability <= probability && highestProbabilityFound < col.probability)
+				if(col.probability <= roll && highestProbabilityFound < col.probability)
 				{
 					winner = i;
 					highestProbabilityFound = col.probability;

@@ -40,11 +40,11 @@ public class Decoy : Ship
 
         buildableComponent = GetComponent<Buildable>();
 
-        PlayerShip shipSettings = SessionManager.Instance.PlayerShip;
+        PlayerShip playerShip = SessionManager.Instance.PlayerShip;
 
         // Copies the player's hull and turret meshes; multi-submesh meshes fall back to the
         // default meshes.
-        MeshFilter meshFilter = shipSettings.shipHull.GetComponent<MeshFilter>();
+        MeshFilter meshFilter = playerShip.shipHull.GetComponent<MeshFilter>();
 
     
         //mesh for bottom part
@@ -58,7 +58,7 @@ public class Decoy : Ship
         }
 
         //mesh for top part
-        meshFilter = shipSettings.mainWeapon.transform.parent.parent.GetComponent<MeshFilter>();
+        meshFilter = playerShip.mainWeapon.transform.parent.parent.GetComponent<MeshFilter>();
 
         if (meshFilter.mesh.subMeshCount > 1)
         {

@@ -29,8 +29,8 @@ public class DescriptionPanel : MonoBehaviour
 	{
 		// The leaderboard row is keyed by the mission's scene name, so a mission whose scene has
 		// no row cannot open a board.
-		GoogleFu.LeaderboardRow l = GoogleFu.Leaderboard.Instance.GetRow (ProgressManager.singleton.selectedMission.sceneToLoad);
-		GooglePlayGames.PlayGamesPlatform.Instance .ShowLeaderboardUI (l._GOOGLEPLAY);
+		GoogleFu.LeaderboardRow leaderboardRow = GoogleFu.Leaderboard.Instance.GetRow (ProgressManager.singleton.selectedMission.sceneToLoad);
+		GooglePlayGames.PlayGamesPlatform.Instance .ShowLeaderboardUI (leaderboardRow._GOOGLEPLAY);
 	}
 
 	void OnEnable()

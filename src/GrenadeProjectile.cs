@@ -5,7 +5,7 @@ public class GrenadeProjectile : ProjectileBase
 {
 
 	public float speed = 5;
-	protected float t;
+	protected float launchTime;
 	protected float highest;
 	protected float startingHeight;
 
@@ -17,7 +17,7 @@ public class GrenadeProjectile : ProjectileBase
 
 	float distanceToCenter;
 
-	Vector3 vNextoPosition;
+	Vector3 vForwardPosition;
 
 	protected override void OnStart()
 	{
@@ -37,7 +37,7 @@ public class GrenadeProjectile : ProjectileBase
 				startingHeight = Vector3.Distance(transform.position, planetCenter);
 			}
 		}
-		t = Time.time;
+		launchTime = Time.time;
 	}
 
 	protected override void FixedUpdate()
@@ -46,8 +46,8 @@ public class GrenadeProjectile : ProjectileBase
 		{
 			return;
 		}
-		float adding = (Time.time - t);
-		float height = (speed * adding + 0.5f * -9.81f * adding * adding);
+		float elapsed = (Time.time - launchTime);
+		float height = (speed * elapsed + 0.5f * -9.81f * elapsed * elapsed);
 
 		if (height > highest)
 		{
@@ -61,7 +61,7 @@ public class GrenadeProjectile : ProjectileBase
 		vDirToCenter = currentPlanet.GetDirectionFromCenter(_cachedTransform.position);
 
 		distanceToCenter = startingHeight + height;
-		vNextoPosition = _cachedTransform.position + vDirForward;
+		vForwardPosition = _cachedTransform.position + vDirForward;
 		vDirToCenter = currentPlanet.GetDirectionFromCenter(vNextPosition);
 		vNextPosition = vDirToCenter * distanceToCenter;
 
@@ -69,7 +69,7 @@ public class GrenadeProjectile : ProjectileBase
 		Quaternion rot = Quaternion.FromToRotation(_cachedTransform.forward, (vNextPosition - _cachedTransform.position).normalized) * _cachedTransform.rotation;
 		_cachedTransform.rotation = Quaternion.Slerp(_cachedTransform.rotation, rot, Time.deltaTime * 5.0f);
 
-		vNewPosition = MathS.Vector3Lerp(_cachedTransform.position, vNextoPosition, Time.deltaTime * 5f);
+		vNewPosition = MathS.Vector3Lerp(_cachedTransform.position, vForwardPosition, Time.deltaTime * 5f);
 
 		_cachedTransform.position = vNewPosition;
 

@@ -45,31 +45,31 @@ public class ItemSelection : UIDragObject {
 		currentItemSelected = null;
 		
 		if ( buttonTemplate != null ) {
-			UISprite t = buttonTemplate.gameObject.GetComponentInChildren<UISprite>();
-			UIButton b = (UIButton)UnityEngine.Object.Instantiate( buttonTemplate, itemsGrid.transform.position, Quaternion.identity);
+			UISprite iconSprite = buttonTemplate.gameObject.GetComponentInChildren<UISprite>();
+			UIButton button = (UIButton)UnityEngine.Object.Instantiate( buttonTemplate, itemsGrid.transform.position, Quaternion.identity);
 
-			if ( b != null ) {
+			if ( button != null ) {
 				// change the parent
-				b.transform.parent = itemsGrid.transform;
-				b.transform.localPosition = Vector3.zero;
+				button.transform.parent = itemsGrid.transform;
+				button.transform.localPosition = Vector3.zero;
 
-				b.name = itemName;
+				button.name = itemName;
 
 				// change the look of the sprite
-				t = b.gameObject.GetComponentInChildren<UISprite>();
-				if ( t != null ) {
+				iconSprite = button.gameObject.GetComponentInChildren<UISprite>();
+				if ( iconSprite != null ) {
 					// Falls back to "Icon_Default" when the atlas has no sprite with the given
 					// name.
-					if ( t.atlas.GetSprite( iconName ) != null ) {
+					if ( iconSprite.atlas.GetSprite( iconName ) != null ) {
 
-						t.spriteName = iconName;
+						iconSprite.spriteName = iconName;
 					}
 					else {
-						t.spriteName = "Icon_Default";
+						iconSprite.spriteName = "Icon_Default";
 					}
 				}
 				
-				PartSelectionButton partSelectionButton = b.GetComponent<PartSelectionButton>();
+				PartSelectionButton partSelectionButton = button.GetComponent<PartSelectionButton>();
 				if ( partSelectionButton ) 
 				{
 					partSelectionButton.UpdateLevelLabel( level );
@@ -77,9 +77,9 @@ public class ItemSelection : UIDragObject {
 
 				// The handler is removed again in ClearButtons so destroyed buttons keep no
 				// listeners.
-				UIEventListener.Get( b.gameObject ).onClick += ItemSelectionPressed;
+				UIEventListener.Get( button.gameObject ).onClick += ItemSelectionPressed;
 				
-				itemButtonCache.Add( b.gameObject );
+				itemButtonCache.Add( button.gameObject );
 			}
 		}
 		

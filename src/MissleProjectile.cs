@@ -131,12 +131,12 @@ public class MissleProjectile : ProjectileBase {
 			targetPointOnTangentPlan.x = Vector3.Dot(_cachedTransform.right, direction);
 			targetPointOnTangentPlan.y = Vector3.Dot(_cachedTransform.forward, direction);
 
-			Vector3 newRotation = (_cachedTransform.forward * targetPointOnTangentPlan.y) + (_cachedTransform.right * targetPointOnTangentPlan.x);
-			newRotation.Normalize();
+			Vector3 newDirection = (_cachedTransform.forward * targetPointOnTangentPlan.y) + (_cachedTransform.right * targetPointOnTangentPlan.x);
+			newDirection.Normalize();
 			
-			Quaternion startRotation = Quaternion.FromToRotation(_cachedHolderTransform.forward,newRotation) * _cachedHolderTransform.rotation;
+			Quaternion targetRotation = Quaternion.FromToRotation(_cachedHolderTransform.forward,newDirection) * _cachedHolderTransform.rotation;
 			
-			_cachedHolderTransform.rotation =  Quaternion.Slerp(_cachedHolderTransform.rotation, startRotation, Time.deltaTime * rotationSpeed);	
+			_cachedHolderTransform.rotation =  Quaternion.Slerp(_cachedHolderTransform.rotation, targetRotation, Time.deltaTime * rotationSpeed);	
 			_cachedTransform.position = pos;
             // Re-aligns up with the planet normal after every move so the missile hugs the curved
             // surface.

@@ -194,7 +194,7 @@ public class NukemButton : MonoBehaviour {
 		if(triggerCollector != null)
 		{
 			int launchCount									= triggerCollector.collectedList.Count;
-			int currentID									= 0;
+			int hitCount									= 0;
 			int index										= 0;
 			while(triggerCollector.collectedList.Count > index)
 			{
@@ -206,13 +206,13 @@ public class NukemButton : MonoBehaviour {
 				
 				int count										= triggerCollector.collectedList.Count;
 				triggerCollector.collectedList[index].CheckCollision(_cachedGameObject, triggerCollector.collectedList[index].GetStats().GetMaxHealth(), triggerCollector.collectedList[index].GetStats().isImmortal);
-				currentID++;
+				hitCount++;
 				if(triggerCollector.collectedList.Count == count)
 					index++;
 				
 				// Stops after one more iteration than the starting count, so targets that survive
 				// the hit cannot keep the loop running forever.
-				if(currentID > launchCount)
+				if(hitCount > launchCount)
 					yield break;
 				
 				yield return null;

@@ -59,7 +59,7 @@ public class SessionManager : MonoBehaviour
     private float startSessionTime = 3f;
     private ulong currentScoreMultiplier = 1;
     public int nextMultiplayerThreshold = 10000;
-    ulong multiplayerBoxDelta = 0;
+    ulong multiplierBoxDelta = 0;
     public int giveLifeBoxThreshold = 1000000;
     ulong lifeBoxDelta = 0;
     ulong healthBoxDelta = 0;
@@ -267,9 +267,9 @@ public class SessionManager : MonoBehaviour
     /// multiplier, so the next check is measured from this point.
     /// </summary>
     public bool CanGiveMultiplayer() {
-        var canGive = Rules.Instance.CanGiveMultiplier(multiplayerBoxDelta, lastMultiplierBoxMultiplier);
+        var canGive = Rules.Instance.CanGiveMultiplier(multiplierBoxDelta, lastMultiplierBoxMultiplier);
         if (canGive == true) {
-            multiplayerBoxDelta = 0;
+            multiplierBoxDelta = 0;
             lastMultiplierBoxMultiplier = currentScoreMultiplier;
         }
 
@@ -305,7 +305,7 @@ public class SessionManager : MonoBehaviour
         // scaled score too.
         currentSessionScore += score * currentScoreMultiplier;
         scoreMultiplierDelta += score * currentScoreMultiplier;
-        multiplayerBoxDelta += score * currentScoreMultiplier;
+        multiplierBoxDelta += score * currentScoreMultiplier;
         lifeBoxDelta += score * currentScoreMultiplier;
         // The multiplier goal grows with the multiplier itself, so each step costs more score than
         // the one before. With multiplierDelta 1000, going from x2 to x3 needs more than 2000
@@ -348,7 +348,7 @@ public class SessionManager : MonoBehaviour
         if (currentScoreMultiplier < 10) {
             scoreMultiplierDelta = 0;
             currentScoreMultiplier++;
-            CalculateNextMultiplayerAt();
+            CalculateNextMultiplierAt();
         }
     }
 
@@ -403,7 +403,7 @@ public class SessionManager : MonoBehaviour
     }
 
     public void ResetMultiplayerboxDelta() {
-        multiplayerBoxDelta = 0;
+        multiplierBoxDelta = 0;
     }
 
     #endregion
@@ -592,12 +592,12 @@ public class SessionManager : MonoBehaviour
                 break;
             case ProgressManager.StarType.NO_DAMAGE_TO_SHIELD:
             case ProgressManager.StarType.NO_DAMAGE_TO_SHIELD_GENERATOR:
-                Stats playerShildStast = CurrentPlanet.shieldGenerator.GetStats();
-                if (playerShildStast != null) {
+                Stats shieldGeneratorStats = CurrentPlanet.shieldGenerator.GetStats();
+                if (shieldGeneratorStats != null) {
                     // The shield stays as a percentage of its maximum and has to be strictly above
                     // the star value. With 80 of 100 health and a pass value of 80, the star
                     // fails.
-                    if ((playerShildStast.health / playerShildStast.GetMaxHealth()) * 100 > Convert.ToSingle(star.starPassValue)) {
+                    if ((shieldGeneratorStats.health / shieldGeneratorStats.GetMaxHealth()) * 100 > Convert.ToSingle(star.starPassValue)) {
                         star.isPassed = true;
                         return true;
                     }
@@ -642,8 +642,8 @@ public class SessionManager : MonoBehaviour
                 }
                 break;
             case ProgressManager.StarType.SCORE_AT_LEAST:
-                float starScore1 = Convert.ToSingle(star.starPassValue);
-                if (currentSessionScore >= starScore1) {
+                float starScore = Convert.ToSingle(star.starPassValue);
+                if (currentSessionScore >= starScore) {
                     star.isPassed = true;
                     return true;
                 }
@@ -657,7 +657,7 @@ public class SessionManager : MonoBehaviour
         // multipliers alone.
         if (CurrentSessionState != GameState.GameSessionEnded) {
             ResetSessionMultiplier();
-            CalculateNextMultiplayerAt();
+            CalculateNextMultiplierAt();
         }
         isPlayerDied = true;
     }
@@ -674,7 +674,7 @@ public class SessionManager : MonoBehaviour
     private void ResetLifeDelta() {
     }
 
-    private void CalculateNextMultiplayerAt() {
+    private void CalculateNextMultiplierAt() {
         nextMultiplierAt = (ulong)nextMultiplayerThreshold * currentScoreMultiplier;
     }
 

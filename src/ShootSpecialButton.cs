@@ -64,7 +64,7 @@ public class ShootSpecialButton : MonoBehaviour {
 		// animation icon from being created twice.
 		StartCoroutine(Start());
 		
-		DisableTargetButton(false);
+		EnableTargetButton(false);
 		
 		if(animationIcon != null && animationIcon.cachedGameObject != null &&  animationIcon.cachedGameObject.activeSelf)
 			animationIcon.cachedGameObject.SetActive(false);
@@ -90,7 +90,7 @@ public class ShootSpecialButton : MonoBehaviour {
 	/// The flag enables or disables the collider; the colours are reset every time regardless of
 	/// the flag.
 	/// </summary>
-	private void DisableTargetButton(bool b)
+	private void EnableTargetButton(bool b)
 	{
 		if(targetButton != null)
 		{	
@@ -145,13 +145,13 @@ public class ShootSpecialButton : MonoBehaviour {
 		if(iconSprite != null && playerShip != null && playerShip.specialWeapon != null && targetButton != null && targetButton.isEnabled == false)
 		{
 			iconSprite.spriteName			= "Icon_" + playerShip.specialWeapon.name;
-			DisableTargetButton(true);
+			EnableTargetButton(true);
 			StartCoroutine(ShowPickupItem());
 		}
 		else if(iconSprite && playerShip != null && playerShip.specialWeapon == null && targetButton != null && targetButton.isEnabled == true)
 		{
 			iconSprite.spriteName			= "Icon_Special";
-			DisableTargetButton(false);
+			EnableTargetButton(false);
 		}
 	}
 	

@@ -30,7 +30,7 @@ public class SnakeBoss : AI
 
     //tail parts ==================
     public List<DestroyableObject> tailParts = new List<DestroyableObject>();
-    private int partIdDied = 0;
+    private int destroyedPartCount = 0;
 
     //===============================
     private int timesMisslesShoot = 3;
@@ -96,9 +96,9 @@ public class SnakeBoss : AI
 
         // Counted even if the part is not in the list, so the animator stage can run ahead of the
         // number actually removed.
-        partIdDied++;
+        destroyedPartCount++;
         cancelMissleTurrets = true;
-        animator.SetInteger("PartDestroyed", partIdDied);
+        animator.SetInteger("PartDestroyed", destroyedPartCount);
 
         if (idx > -1)
         {
