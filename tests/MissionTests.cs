@@ -3,7 +3,7 @@ using OnePF;
 using UnityEngine;
 using Xunit;
 
-// The mission jobs (1-5, 10, 15, 16), played on the levels the start builds.
+// The mission's waves, scoring, stars, shots, enemies, boxes, pause and bonus window, on the levels the start builds.
 public class MissionTests
 {
 	static SessionManager Session { get { return SessionManager.Instance; } }
@@ -44,7 +44,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void Job1_MissionIsWonWhenAllWavesAreCleared ()
+	public void MissionIsWonWhenAllWavesAreCleared ()
 	{
 		StartMission(false);
 		Assert.True(Program.hud.missionBeginText.numberAnimation.animation.isPlaying);
@@ -60,7 +60,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void Job1_MissionIsLostWhenTheLivesRunOutOrADefendedObjectDies ()
+	public void MissionIsLostWhenTheLivesRunOutOrADefendedObjectDies ()
 	{
 		StartMission();
 		Kill(Ship);
@@ -89,7 +89,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void Job2_KillsScoreThroughTheComboAndTheMultiplier ()
+	public void KillsScoreThroughTheComboAndTheMultiplier ()
 	{
 		StartMission();
 		Rules.Instance.maxMultiplier = 3;
@@ -124,7 +124,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void Job2_BoughtDoubleMultiplierAndDoubleMoneySetTheFloors ()
+	public void BoughtDoubleMultiplierAndDoubleMoneySetTheFloors ()
 	{
 		Host.Reset();
 		OpenIAB.Clear();
@@ -154,7 +154,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void Job3_AWinChecksEveryStarType ()
+	public void AWinChecksEveryStarType ()
 	{
 		StartMission();
 		ProgressManager.MissionStar[] stars = {
@@ -190,7 +190,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void Job3_HudGaugesFollowTheObjectives ()
+	public void HudGaugesFollowTheObjectives ()
 	{
 		StartMission();
 		ProgressManager.singleton.selectedMission.stars = new ProgressManager.MissionStar[] {
@@ -219,7 +219,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void Job4_PlayerShotsFollowTheSurfaceAndKill ()
+	public void PlayerShotsFollowTheSurfaceAndKill ()
 	{
 		StartMission();
 		Social.localUser.Authenticate(ok => { });
@@ -255,7 +255,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void Job4_HealthbarAndWeakPoint ()
+	public void HealthbarAndWeakPoint ()
 	{
 		StartMission(false);
 		AI boss = Drone(new Vector3(10, 0, 0));
@@ -283,7 +283,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void Job5_EnemiesLandApproachShootAndDie ()
+	public void EnemiesLandApproachShootAndDie ()
 	{
 		StartMission();
 		WaveManager.Instance.StopWaves();
@@ -305,7 +305,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void Job5_EnemyLaserBurnsPerSecondAndStopsShots ()
+	public void EnemyLaserBurnsPerSecondAndStopsShots ()
 	{
 		StartMission(false);
 		Ship.GetStats().shield = 0;
@@ -343,7 +343,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void Job10_MoneyBoxPaysOnceAndReturnsToThePool_AmmoBoxGivesTheSpecial ()
+	public void MoneyBoxPaysOnceAndReturnsToThePool_AmmoBoxGivesTheSpecial ()
 	{
 		StartMission();
 		BonusBox box = BonusBoxManager.Instance.GetBonusBox("MoneyBox");
@@ -366,7 +366,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void Job15_PauseResumeRestartAndBackToMenu ()
+	public void PauseResumeRestartAndBackToMenu ()
 	{
 		StartMission();
 		Host.Run(1);
@@ -412,7 +412,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void Job16_BonusWindowShowsLifeAndDefenceBonuses ()
+	public void BonusWindowShowsLifeAndDefenceBonuses ()
 	{
 		StartMission(false);
 		Program.planet.shieldGenerator.CheckCollision(null, 80, false);
@@ -437,7 +437,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void Rules_DeathCountsOnceWeaponsKeepTheirCooldownBeamsBurnWhileOn ()
+	public void DeathCountsOnceWeaponsKeepTheirCooldownBeamsBurnWhileOn ()
 	{
 		StartMission(false);
 		AI drone = Drone(new Vector3(10, 0, 0));
@@ -470,7 +470,7 @@ public class MissionTests
 	}
 
 	[Fact]
-	public void Rules_TimerWinAndInfiniteModeEndAsAWin ()
+	public void TimerWinAndInfiniteModeEndAsAWin ()
 	{
 		StartMission(false);
 		WaveManager.Instance.winLoseConfig.timerCondition = WaveManager.WinLoseConfig.TimeBased.WIN_BY_TIMER;

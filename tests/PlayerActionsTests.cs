@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The player-action jobs (6-9, 11-14, 26), played in the mission the start builds.
+// The player's weapons, specials, nuke and turrets, the debris and the bosses, played in the mission the start builds.
 public class PlayerActionsTests
 {
 	static SessionManager Session { get { return SessionManager.Instance; } }
@@ -99,7 +99,7 @@ public class PlayerActionsTests
 	}
 
 	[Fact]
-	public void Job6_HomingMissileHitsItsTargetAndItsBlastKillsOneAFrame ()
+	public void HomingMissileHitsItsTargetAndItsBlastKillsOneAFrame ()
 	{
 		StartMission();
 		MissleProjectile prefab = Shot<MissleProjectile>("Missile", 50, 5);
@@ -132,7 +132,7 @@ public class PlayerActionsTests
 	}
 
 	[Fact]
-	public void Job7_GrenadeArcsLandsAndDamagesWhatItHolds_GrenadeExplodesAtItsFuse ()
+	public void GrenadeArcsLandsAndDamagesWhatItHolds_GrenadeExplodesAtItsFuse ()
 	{
 		StartMission();
 		GrenadeProjectile prefab = Shot<GrenadeProjectile>("Grenade", 50, 0);
@@ -162,7 +162,7 @@ public class PlayerActionsTests
 	}
 
 	[Fact]
-	public void Job8_BallLightningBoltsReachFiveCollectedTargetsEachStep ()
+	public void BallLightningBoltsReachFiveCollectedTargetsEachStep ()
 	{
 		StartMission();
 		BallLighting prefab = Shot<BallLighting>("BallLightning", 1, 10);
@@ -222,7 +222,7 @@ public class PlayerActionsTests
 	}
 
 	[Fact]
-	public void Job9_DebrisDriftsFlashesAndDiesWithItsEffectsDropsAndScore ()
+	public void DebrisDriftsFlashesAndDiesWithItsEffectsDropsAndScore ()
 	{
 		StartMission();
 		Debris prefab = DebrisPrefab();
@@ -259,7 +259,7 @@ public class PlayerActionsTests
 	}
 
 	[Fact]
-	public void Job9_DebrisDropsTheHighestProbabilityNotAboveItsRoll ()
+	public void DebrisDropsTheHighestProbabilityNotAboveItsRoll ()
 	{
 		StartMission();
 		Debris prefab = DebrisPrefab();
@@ -278,7 +278,7 @@ public class PlayerActionsTests
 	}
 
 	[Fact]
-	public void Job11_NukeKillsEveryCollectedEnemyThenCoolsDown_WithoutNukesTheStoreOpens ()
+	public void NukeKillsEveryCollectedEnemyThenCoolsDown_WithoutNukesTheStoreOpens ()
 	{
 		StartMission();
 		NukemButton nuke = Program.nukeButton;
@@ -313,7 +313,7 @@ public class PlayerActionsTests
 	}
 
 	[Fact]
-	public void Job12_DefenceButtonPlacesTurretsFromTheInventoryAndTheyFire ()
+	public void DefenceButtonPlacesTurretsFromTheInventoryAndTheyFire ()
 	{
 		StartMission();
 		BuildDefenceButton button = Program.defenceButton;
@@ -355,7 +355,7 @@ public class PlayerActionsTests
 	}
 
 	[Fact]
-	public void Job13_SpecialButtonPlacesADecoyThatLuresEnemiesForItsLifetime ()
+	public void SpecialButtonPlacesADecoyThatLuresEnemiesForItsLifetime ()
 	{
 		StartMission();
 		BonusBoxManager.Instance.GetBonusBox("AmmoBox").OnBonus();
@@ -388,7 +388,7 @@ public class PlayerActionsTests
 	}
 
 	[Fact]
-	public void Job13_PushSpecialPushesEnemiesAwayFromThePlayerForTwoSeconds ()
+	public void PushSpecialPushesEnemiesAwayFromThePlayerForTwoSeconds ()
 	{
 		StartMission();
 		SpecialWeapon push = Ship.specialWeapon = Host.Prefab("Push").AddComponent<SpecialWeapon>();
@@ -421,7 +421,7 @@ public class PlayerActionsTests
 	}
 
 	[Fact]
-	public void Job14_SnakeBossCurlsFiresVolleysLosesItsTailInOrderAndDiesAfterItsAnimation ()
+	public void SnakeBossCurlsFiresVolleysLosesItsTailInOrderAndDiesAfterItsAnimation ()
 	{
 		StartMission();
 		GameObject prefab = Host.Prefab("SnakeBoss");
@@ -477,7 +477,7 @@ public class PlayerActionsTests
 	}
 
 	[Fact]
-	public void Job14_TowerBossFiresItsPairsBeamsTheGeneratorAndAnswersItsAnimationEvents ()
+	public void TowerBossFiresItsPairsBeamsTheGeneratorAndAnswersItsAnimationEvents ()
 	{
 		StartMission();
 		GameObject prefab = Host.Prefab("TowerBoss");
@@ -549,7 +549,7 @@ public class PlayerActionsTests
 	}
 
 	[Fact]
-	public void Job26_BaseStaysOnTheShieldUnderItsShip_WaypointIsConsumedByItsPathOnly ()
+	public void BaseStaysOnTheShieldUnderItsShip_WaypointIsConsumedByItsPathOnly ()
 	{
 		StartMission();
 		MoveAroundPlanet mover = Make("Ship", null).AddComponent<MoveAroundPlanet>();

@@ -5,7 +5,7 @@ using OnePF;
 using UnityEngine;
 using Xunit;
 
-// The in-app store, ads, recording and analytics jobs (21-24), on the levels the start builds.
+// The in-app store, ads, recording and analytics, on the levels the start builds.
 public class StoreAdsTests : System.IDisposable
 {
 	public StoreAdsTests ()
@@ -61,7 +61,7 @@ public class StoreAdsTests : System.IDisposable
 	}
 
 	[Fact]
-	public void Job21_TheNukeStoreGivesNukesOnlyForAPaidPurchase ()
+	public void TheNukeStoreGivesNukesOnlyForAPaidPurchase ()
 	{
 		StartMission();
 		GameObject store = Inactive("NukeStore");
@@ -101,7 +101,7 @@ public class StoreAdsTests : System.IDisposable
 	}
 
 	[Fact]
-	public void Job21_AnOwnedProductIsRestoredAndItsButtonShowsItBought ()
+	public void AnOwnedProductIsRestoredAndItsButtonShowsItBought ()
 	{
 		string sku = StoreManager.SKU(INAPPS.rowIds.OPEN_ALL_MISSIONS);
 		OpenIAB.ListProduct(sku, "All missions", "Opens every mission", "1.99");
@@ -153,7 +153,7 @@ public class StoreAdsTests : System.IDisposable
 	}
 
 	[Fact]
-	public void Job22_AdsAreMadeAndShownOnlyWhileAllowed ()
+	public void AdsAreMadeAndShownOnlyWhileAllowed ()
 	{
 		Object.Destroy(Ads());
 		Host.Frame();
@@ -177,7 +177,7 @@ public class StoreAdsTests : System.IDisposable
 	}
 
 	[Fact]
-	public void Job23_AWonMissionIsRecordedAndItsRecordingShared ()
+	public void AWonMissionIsRecordedAndItsRecordingShared ()
 	{
 		StartMission();
 		Assert.True(Everyplay.IsRecording());
@@ -206,7 +206,7 @@ public class StoreAdsTests : System.IDisposable
 	}
 
 	[Fact]
-	public void Job24_AMissionsEndSendsTheSessionAndTheGear ()
+	public void AMissionsEndSendsTheSessionAndTheGear ()
 	{
 		StartMission();
 		SessionManager.Instance.AddBucks(40);

@@ -3,11 +3,11 @@ using GoogleFu;
 using UnityEngine;
 using Xunit;
 
-// The jobs that need only the engine: sheet rows, product helpers, animation events, the emitter trigger, the animated
+// What needs only the engine: sheet rows, product helpers, animation events, the emitter trigger, the animated
 // texture and the restart button.
-public class EngineJobsTests
+public class EngineOnlyTests
 {
-	public EngineJobsTests ()
+	public EngineOnlyTests ()
 	{
 		Host.Reset();
 	}
